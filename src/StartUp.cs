@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class StartUp : MonoBehaviour
+{
+    public Transform splashPanel;
+    public GameObject engineDriver;
+
+    public StartUp()
+    {
+    }
+
+
+    void Awake()
+    {
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        Init();
+    }
+
+    void Init()
+    {
+        engineDriver.AddComponent<EngineDriver>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

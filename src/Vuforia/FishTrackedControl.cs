@@ -1,0 +1,110 @@
+using UnityEngine;
+using Vuforia;
+
+namespace Vuforia
+{
+    public class FishTrackedControl : MonoBehaviour, ITrackableEventHandler
+    {
+        #region PRIVATE_MEMBER_VARIABLES
+
+        private TrackableBehaviour mTrackableBehaviour;
+        private GameObject fishObj;
+        #endregion // PRIVATE_MEMBER_VARIABLES
+
+        #region UNTIY_MONOBEHAVIOUR_METHODS
+        void Awake()
+        {
+            fishObj = NewFarmSceneControl.Instance.fishObj;
+            fishObj.transform.SetParent(transform);
+            fishObj.transform.localPosition = Vector3.zero;
+            fishObj.transform.localRotation = Quaternion.identity;
+            fishObj.SetActive(true);
+        }
+
+        void Start()
+        {
+            mTrackableBehaviour = GetComponent<TrackableBehaviour>();
+            if (mTrackableBehaviour)
+            {
+                mTrackableBehaviour.RegisterTrackableEventHandler(this);
+            }
+            CameraDevice.Instance.SetFocusMode(CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO);
+        }
+
+        #endregion // UNTIY_MONOBEHAVIOUR_METHODS
+
+        #region PUBLIC_METHODS
+
+        /// <summary>
+        /// Implementation of the ITrackableEventHandler function called when the
+        /// tracking state changes.
+        /// </summary>
+        public void OnTrackableStateChanged(
+                        TrackableBehaviour.Status previousStatus,
+                        TrackableBehaviour.Status newStatus)
+        {
+            if (newStatus == TrackableBehaviour.Status.DETECTED ||
+                    newStatus == TrackableBehaviour.Status.TRACKED ||
+                    newStatus == TrackableBehaviour.Status.EXTENDED_TRACKED)
+            {
+                OnTrackingFound();
+            }
+            else
+            {
+                OnTrackingLost();
+            }
+        }
+
+        #endregion // PUBLIC_METHODS
+
+
+
+
+        #region PRIVATE_METHODS
+        private void OnTrackingFound()
+        {
+            Renderer[] rendererComponents = GetComponentsInChildren<Renderer>(true);
+            Collider[] colliderComponents = GetComponentsInChildren<Collider>(true);
+
+            // Enable rendering:
+            foreach (Renderer component in rendererComponents)
+            {
+                component.enabled = true;
+            }
+
+            // Enable colliders:
+            foreach (Collider component in colliderComponents)
+            {
+                component.enabled = true;
+            }
+            Debug.Log("Trackable " + mTrackableBehaviour.TrackableName + " found");
+            FarmFishControl.Instance.HandleTrackFound();
+        }
+
+
+        private void OnTrackingLost()
+        {
+            Renderer[] rendererComponents = GetComponentsInChildren<Renderer>(true);
+            Collider[] colliderComponents = GetComponentsInChildren<Collider>(true);
+
+            // Disable rendering:
+            foreach (Renderer component in rendererComponents)
+            {
+                component.enabled = false;
+            }
+
+            // Disable colliders:
+            foreach (Collider component in colliderComponents)
+            {
+                component.enabled = false;
+            }
+
+            Debug.Log("Trackable " + mTrackableBehaviour.TrackableName + " lost");
+
+            if (FarmFishControl.Instance!=null)
+            FarmFishControl.Instance.HandleTrackLost();
+        }
+
+        #endregion // PRIVATE_METHODS
+    }
+}

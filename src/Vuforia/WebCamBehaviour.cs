@@ -1,0 +1,9 @@
+/*
+ * Concrete webcam component; all of its logic comes from its abstract base.
+ */
+namespace Vuforia {
+public class WebCamBehaviour : WebCamAbstractBehaviour
+{
+
+}
+}
