@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using QRCode;
 using Vuforia;
 
 public class NewFarmSceneControl : MonoBehaviour
