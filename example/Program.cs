@@ -38,7 +38,7 @@ public static class GameStart
     static void BuildFarmScene()
     {
         BuildNormalCamera();
-        new GameObject("NormalContainer");
+        var container = new GameObject("NormalContainer");
         if (!arCamera)
         {
             // Vuforia keeps its AR camera across scene loads.
@@ -51,7 +51,10 @@ public static class GameStart
             arCamera.AddComponent<VuforiaBehaviour>();
             SetPose(arCamera.transform, new Vector3(0, 40, -40), new Vector3(45, 0, 0));
         }
-        new GameObject("NewFarmSceneControl").AddComponent<NewFarmSceneControl>();
+        // Under the container that it keeps across scenes, so that it saves on pause in the AR scenes too.
+        var control = new GameObject("NewFarmSceneControl");
+        control.transform.SetParent(container.transform);
+        control.AddComponent<NewFarmSceneControl>();
     }
 
     static void BuildNormalCamera()
@@ -112,7 +115,7 @@ public static class GameStart
                 else tb.SetStatus(w[2] == "found" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
                 break;
             case "camera":
-                if (arCamera) SetPose(arCamera.transform, new Vector3(F(1), F(2), F(3)), new Vector3(F(4), F(5), F(6)));
+                if (arCamera) arCamera.GetComponent<VuforiaBehaviour>().SetCameraPose(new Vector3(F(1), F(2), F(3)), Quaternion.Euler(F(4), F(5), F(6)));
                 break;
             case "frame": Frame(w[1]); break;
             case "move":

@@ -207,7 +207,7 @@ public static class FarmStoreInfo
         if (ground.allAnimals.Count == 0)
         {
             //存储的动物变为空，原有数据删除
-            PlayerPrefs.SetString(ground.name, string.Empty);
+            PlayerPrefs.SetString(groundInfoKey, string.Empty);
             return;
         }
 

@@ -239,7 +239,7 @@ public class LandControl : MonoBehaviour
         // Sowing needs a selected plot and the AR land state.
         if (curFarmLand == null || NewFarmSceneControl.Instance.CurFarmState != FarmState.ARLandState)
         {
-            Debug.LogError("PlantError!!!  CurFarmLand:" + curFarmLand + "  CurState:" + FarmSceneControl.Instance.CurFarmState);
+            Debug.LogError("PlantError!!!  CurFarmLand:" + curFarmLand + "  CurState:" + NewFarmSceneControl.Instance.CurFarmState);
             return;
         }
 

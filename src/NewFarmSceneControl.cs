@@ -81,6 +81,7 @@ public class NewFarmSceneControl : MonoBehaviour
         computeControl.StartComputeAll();
 
         isActive = FarmStoreInfo.CheckIsActive();
+        QRCodeScanControl.e_QRScanFinished += ScanResult;
 
         //相机控制
         normalCameraObj = GameObject.Find("NormalCamera");
@@ -151,6 +152,8 @@ public class NewFarmSceneControl : MonoBehaviour
         {
             firstStageCompleted = true;
         });
+        //加载条出现时 撤下场景切换遮罩
+        SceneChangeManager.Instance.SceneReady();
         while (!firstStageCompleted || displayProgress < (firstToProgress - 1))
         {
             displayProgress++;
@@ -333,6 +336,7 @@ public class NewFarmSceneControl : MonoBehaviour
             CheckExit();
             CameraDevice.Instance.Start();
             UIManager.Instance.Show<FarmPanel>();
+            if (!isActive) { UIManager.Instance.ShowScanPanel(); QRCodeScanControl.Init(); }
             AudioManager.Instance.PlayBGMusic(farmBGMusic);
             ResourceManager.Instance.ClearAssets();
             SetObjsInFarmState();
@@ -371,6 +375,7 @@ public class NewFarmSceneControl : MonoBehaviour
             CheckExit();
             CameraDevice.Instance.Start();
             UIManager.Instance.Show<PasturePanel>();
+            if (!isActive) { UIManager.Instance.ShowScanPanel(); QRCodeScanControl.Init(); }
             AudioManager.Instance.PlayBGMusic(pastureBGMusic);
             ResourceManager.Instance.ClearAssets();
             SetObjsInPastureState();
@@ -396,6 +401,7 @@ public class NewFarmSceneControl : MonoBehaviour
         {
             CameraDevice.Instance.Start();
             UIManager.Instance.Show<FishPanel>();
+            if (!isActive) { UIManager.Instance.ShowScanPanel(); QRCodeScanControl.Init(); }
             AudioManager.Instance.PlayBGMusic(fishBGMusic);
             ResourceManager.Instance.ClearAssets();
             SetObjsInFishState();

@@ -177,7 +177,7 @@ public class PastureControl : MonoBehaviour
         // Creation needs a ground and the pasture state, and otherwise only logs an error.
         if (ground == null || NewFarmSceneControl.Instance.CurFarmState != FarmState.ARPastureState)
         {
-            Debug.LogError("AnimalError!!!Ground :" + ground + "CurState :" + FarmSceneControl.Instance.CurFarmState);
+            Debug.LogError("AnimalError!!!Ground :" + ground + "CurState :" + NewFarmSceneControl.Instance.CurFarmState);
             return;
         }
         // With a limit of 10 and 10 animals already placed, the ground sends its warning and

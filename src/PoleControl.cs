@@ -150,7 +150,7 @@ public class PoleControl : MonoBehaviour {
             fishIndex = 0;
         }
 
-        return fishIndex;
+        return fishIndex == 0 ? CheckNextFish() : fishIndex; // there is no fish 7: draw again
     }
 
     private void UpdateFishInfo()

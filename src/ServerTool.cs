@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class ServerTool
 {
-    public static string Url = "http://203.0.113.10:8081/";
+    public static string Url = System.Environment.GetEnvironmentVariable("FARM_SERVER_URL") ?? "http://203.0.113.10:8081/";
 
     public static string GetProIsActiveUrl = Url + "apiActivateCode/isActivated?";
     public static string GetGoodsIsActiveUrl = Url + "apiActivateCode/isActivatedForGoods?";

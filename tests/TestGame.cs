@@ -1,7 +1,11 @@
 // Test helpers: every test runs the game from a fresh engine, with its own saved-state folder.
 using System;
 using System.IO;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,11 +17,37 @@ public abstract class TestGame : IDisposable
     {
         Environment.SetEnvironmentVariable("FARM_DATA_DIR", Path.Combine(Path.GetTempPath(), "farmtest-" + Guid.NewGuid().ToString("N")));
         Player.Reset();
-        Logged = new System.Collections.Generic.List<string>();
+        ResetStatics();
+        Logged = new List<string>();
         Player.Log = line => Logged.Add(line);
     }
 
-    protected System.Collections.Generic.List<string> Logged;
+    protected List<string> Logged;
+
+    // A new process: the game's static state (and Vuforia's) as it was before the first test.
+    static List<(FieldInfo field, object value)> statics;
+
+    static void ResetStatics()
+    {
+        if (statics == null)
+        {
+            var vuforia = typeof(Vuforia.CameraDevice).Assembly.GetTypes().Where(t => t.Namespace == "Vuforia");
+            var types = typeof(FarmInfo).Assembly.GetTypes().Concat(vuforia).Where(t => !t.ContainsGenericParameters).ToList();
+            types.AddRange(types.Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>)).Select(t => t.BaseType).ToList());
+            types.ForEach(t => RuntimeHelpers.RunClassConstructor(t.TypeHandle));
+            statics = types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToList();
+        }
+        foreach (var (field, value) in statics) field.SetValue(null, Copy(value));
+    }
+
+    // Collections are copied, so that what a test adds is gone for the next.
+    static object Copy(object value)
+    {
+        if (value is IDictionary d) { var c = (IDictionary)Activator.CreateInstance(value.GetType()); foreach (DictionaryEntry e in d) c.Add(e.Key, e.Value); return c; }
+        if (value is IList l && !value.GetType().IsArray) { var c = (IList)Activator.CreateInstance(value.GetType()); foreach (var e in l) c.Add(e); return c; }
+        return value;
+    }
 
     // The game as a person starts it, run until the main menu shows.
     protected void StartGame()

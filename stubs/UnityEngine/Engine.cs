@@ -1,5 +1,5 @@
-// The engine's inside (no Unity API): the live objects, the script lifecycle (Awake, OnEnable, Start,
-// OnDisable, OnDestroy), messages called by name, and destruction at the frame's end.
+// The engine's inside (no Unity API): the live objects, the script lifecycle (Awake, OnEnable, Start, OnDisable,
+// OnDestroy), messages called by name, destruction at the frame's end, and DontDestroyOnLoad.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,41 +7,32 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    /// <summary>The methods a script type answers, found once per type, private ones and base classes' too.</summary>
+    // The messages a script type answers, found once per type, private ones and base classes' too.
     internal sealed class Messages
     {
         internal sealed class Msg { public MethodInfo m; public int n; }
-        public Msg Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnGUI,
-            OnApplicationPause, OnApplicationFocus, OnApplicationQuit,
+        public Msg Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnGUI, OnApplicationPause, OnApplicationQuit,
             OnTriggerEnter, OnTriggerStay, OnTriggerExit, OnCollisionEnter, OnCollisionStay, OnCollisionExit;
         static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
-        static readonly Dictionary<(Type, string, int), MethodInfo> found = new Dictionary<(Type, string, int), MethodInfo>();
 
         public static Messages For(Type t)
         {
             if (cache.TryGetValue(t, out var m)) return m;
             m = new Messages();
             foreach (var f in typeof(Messages).GetFields())
-                if (f.FieldType == typeof(Msg))
-                {
-                    var mi = Find(t, f.Name, f.Name.StartsWith("OnTrigger") || f.Name.StartsWith("OnCollision") || f.Name.StartsWith("OnApplicationP") || f.Name.StartsWith("OnApplicationF") ? 1 : 0);
-                    if (mi != null) f.SetValue(m, new Msg { m = mi, n = mi.GetParameters().Length });
-                }
+            {
+                var mi = Find(t, f.Name, f.Name.StartsWith("OnTrigger") || f.Name.StartsWith("OnCollision") || f.Name == "OnApplicationPause" ? 1 : 0);
+                if (mi != null) f.SetValue(m, new Msg { m = mi, n = mi.GetParameters().Length });
+            }
             return cache[t] = m;
         }
-
-        /// <summary>The most derived instance method of that name taking at most maxParams parameters.</summary>
+        // The most derived instance method of that name with at most maxParams parameters.
         public static MethodInfo Find(Type t, string name, int maxParams)
         {
-            var key = (t, name, maxParams);
-            if (found.TryGetValue(key, out var r)) return r;
-            for (var k = t; k != null && k != typeof(MonoBehaviour) && k != typeof(object); k = k.BaseType)
-            {
+            for (var k = t; k != null && k != typeof(MonoBehaviour); k = k.BaseType)
                 foreach (var mi in k.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (mi.Name == name && !mi.IsGenericMethodDefinition && mi.GetParameters().Length <= maxParams) { r = mi; break; }
-                if (r != null) break;
-            }
-            return found[key] = r;
+                    if (mi.Name == name && mi.GetParameters().Length <= maxParams) return mi;
+            return null;
         }
     }
 
@@ -52,8 +43,6 @@ namespace UnityEngine
         internal static readonly List<Camera> cameras = new List<Camera>();
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
-        internal static readonly List<Canvas> canvases = new List<Canvas>();
-
         static int suspended;
         static readonly List<GameObject> pending = new List<GameObject>();
 
@@ -65,14 +54,10 @@ namespace UnityEngine
         }
         internal static void Register(Component c)
         {
-            switch (c)
-            {
-                case MonoBehaviour mb: behaviours.Add(mb); break;
-                case Camera cam: cameras.Add(cam); break;
-                case Collider col: colliders.Add(col); break;
-                case Rigidbody rb: bodies.Add(rb); break;
-                case Canvas cv: canvases.Add(cv); break;
-            }
+            if (c is MonoBehaviour mb) behaviours.Add(mb);
+            else if (c is Camera cam) cameras.Add(cam);
+            else if (c is Collider col) colliders.Add(col);
+            else if (c is Rigidbody rb) bodies.Add(rb);
         }
         internal static IEnumerable<GameObject> LiveObjects()
         {
@@ -91,28 +76,16 @@ namespace UnityEngine
             objects.Remove(g);
             objects.Add(g);
         }
-        internal static int RootIndex(GameObject g)
-        {
-            int i = 0;
-            foreach (var o in LiveObjects())
-                if (o.tr.parentT == null && o.SceneOf == g.SceneOf) { if (o == g) return i; i++; }
-            return 0;
-        }
-        /// <summary>The objects and components of the type on active objects of the loaded scenes.</summary>
+        // The objects and components of the type on active objects.
         internal static List<Object> FindAll(Type type)
         {
             var l = new List<Object>();
             foreach (var g in LiveObjects())
-            {
-                if (!g.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(g)) l.Add(g);
-                foreach (var c in g.comps) if (type.IsInstanceOfType(c)) l.Add(c);
-            }
+                if (g.activeInHierarchy) l.AddRange(g.comps.FindAll(type.IsInstanceOfType));
             return l;
         }
 
-        // ---- lifecycle ----
-        /// <summary>While suspended (a scene or a copy being built) objects wake only when the build ends.</summary>
+        // While suspended (a scene or a copy being built), objects wake only once the build ends.
         internal static void Suspend() => suspended++;
         internal static void Resume()
         {
@@ -135,19 +108,17 @@ namespace UnityEngine
         }
         internal static void EnabledChanged(Behaviour b)
         {
-            if (b.go == null || b.go.isAsset || b.destroyed) return;
-            if (suspended > 0) pending.Add(b.go); else UpdateState(b);
+            if (b.go != null && !b.go.isAsset && !b.destroyed) ComponentAdded(b);
         }
-        /// <summary>Brings one component in step with its object: Awake once active, then OnEnable or OnDisable.</summary>
+        // Brings a component in step with its object: Awake once active, then OnEnable or OnDisable.
         static void UpdateState(Component c)
         {
-            if (c.destroyed || c.dying || c.go == null || c.go.destroyed) return;
+            if (c.destroyed || c.dying || c.go.destroyed) return;
             bool active = c.go.activeInHierarchy;
             var mb = c as MonoBehaviour;
             if (active && !c.awoken)
             {
                 c.awoken = true;
-                Guard(c.EngineAwake, c);
                 if (mb != null) Call(mb, mb.M.Awake);
                 if (c.destroyed || c.go.destroyed) return;
                 active = c.go.activeInHierarchy;
@@ -156,135 +127,93 @@ namespace UnityEngine
             if (on && !c.live)
             {
                 c.live = true;
-                Guard(c.EngineEnable, c);
+                Guard(c.EngineEnable);
                 if (mb != null) Call(mb, mb.M.OnEnable);
             }
-            else if (!on && c.live)
-            {
-                c.live = false;
-                Guard(c.EngineDisable, c);
-                if (mb != null) Call(mb, mb.M.OnDisable);
-            }
+            else if (!on && c.live) Disable(c);
             if (!active && mb != null) StopCoroutines(mb, co => true);
-        }
-
-        /// <summary>Runs code the way Unity runs scripts: an exception is logged and the frame goes on.</summary>
-        internal static void Guard(Action a, Object context)
-        {
-            try { a(); }
-            catch (Exception e) { Debug.LogException(e, context); }
-        }
-        internal static object Call(Component target, Messages.Msg msg, object arg = null)
-        {
-            if (msg == null) return null;
-            try
-            {
-                var r = msg.m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, msg.n == 0 ? null : new[] { arg }, null);
-                if (r is IEnumerator e && target is MonoBehaviour mb && mb.go.activeInHierarchy) mb.StartCoroutine(e);
-                return r;
-            }
-            catch (Exception e) { Debug.LogException(e, target); return null; }
-        }
-        /// <summary>SendMessage: calls the named method on every script of the object.</summary>
-        internal static bool Send(GameObject g, string name, object value)
-        {
-            bool any = false;
-            foreach (var c in g.comps.ToArray())
-            {
-                if (!(c is MonoBehaviour mb) || c.destroyed) continue;
-                var m = Messages.Find(c.GetType(), name, 1);
-                if (m == null) continue;
-                any = true;
-                Call(mb, new Messages.Msg { m = m, n = m.GetParameters().Length }, value);
-            }
-            return any;
-        }
-        /// <summary>Sends a message to the scripts of every active object, for application events.</summary>
-        internal static void Broadcast(Func<Messages, Messages.Msg> pick, object arg)
-        {
-            int n = behaviours.Count;
-            for (int i = 0; i < n; i++)
-            {
-                var mb = behaviours[i];
-                if (!mb.destroyed && mb.awoken && mb.go.activeInHierarchy) Call(mb, pick(mb.M), arg);
-            }
-        }
-
-        // ---- destruction ----
-        static readonly List<(Object o, double at)> toDestroy = new List<(Object, double)>();
-        internal static void ScheduleDestroy(Object o, float t)
-        {
-            if (o.destroyed) return;
-            toDestroy.Add((o, now + Math.Max(0f, t)));
-        }
-        static void DestroyDue()
-        {
-            for (int i = 0; i < toDestroy.Count; i++)
-            {
-                var (o, at) = toDestroy[i];
-                if (at > now + 1e-6) continue;
-                toDestroy.RemoveAt(i--);
-                DestroyNow(o, false);
-            }
-        }
-        internal static void DestroyNow(Object o, bool allowAssets)
-        {
-            if (o.destroyed) return;
-            switch (o)
-            {
-                case GameObject g:
-                    if (g.isAsset && !allowAssets) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
-                    if (g.tr.dying) return;
-                    var all = Subtree(g);
-                    foreach (var x in all) foreach (var c in x.comps) c.dying = true;
-                    foreach (var x in all) foreach (var c in x.comps.ToArray()) Disable(c);
-                    foreach (var x in all) foreach (var c in x.comps.ToArray()) if (c.awoken && c is MonoBehaviour mb) Call(mb, mb.M.OnDestroy);
-                    g.tr.parentT?.children.Remove(g.tr);
-                    foreach (var x in all)
-                    {
-                        x.destroyed = true;
-                        foreach (var c in x.comps) Kill(c);
-                    }
-                    break;
-                case Transform _:
-                    Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                    break;
-                case Component comp:
-                    if (comp.dying) return;
-                    comp.dying = true;
-                    Disable(comp);
-                    if (comp.awoken && comp is MonoBehaviour m) Call(m, m.M.OnDestroy);
-                    comp.go?.comps.Remove(comp);
-                    Kill(comp);
-                    break;
-                default:
-                    o.destroyed = true;
-                    break;
-            }
         }
         static void Disable(Component c)
         {
             if (!c.live) return;
             c.live = false;
-            Guard(c.EngineDisable, c);
+            Guard(c.EngineDisable);
             if (c is MonoBehaviour mb) Call(mb, mb.M.OnDisable);
+        }
+
+        // Runs code as Unity runs scripts: an exception is logged and the frame goes on.
+        internal static void Guard(Action a)
+        {
+            try { a(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+        internal static void Call(MonoBehaviour target, Messages.Msg msg, object arg = null)
+        {
+            if (msg == null) return;
+            try
+            {
+                var r = msg.m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, msg.n == 0 ? null : new[] { arg }, null);
+                if (r is IEnumerator e && target.go.activeInHierarchy) StartCoroutine(target, e);
+            }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+        // To the scripts of every active object (application events).
+        static void Broadcast(Func<Messages, Messages.Msg> pick, object arg)
+        {
+            foreach (var mb in behaviours.ToArray())
+                if (!mb.destroyed && mb.awoken && mb.go.activeInHierarchy) Call(mb, pick(mb.M), arg);
+        }
+
+        static readonly List<(Object o, double at)> toDestroy = new List<(Object, double)>();
+        internal static void ScheduleDestroy(Object o, float t) => toDestroy.Add((o, now + Math.Max(0f, t)));
+        static void DestroyDue()
+        {
+            foreach (var d in toDestroy.FindAll(d => d.at <= now + 1e-6))
+            {
+                toDestroy.Remove(d);
+                DestroyNow(d.o);
+            }
+        }
+        // OnDisable to all, then OnDestroy to those woken, then the objects are gone.
+        internal static void DestroyNow(Object o)
+        {
+            if (o.destroyed) return;
+            if (o is GameObject g)
+            {
+                if (g.isAsset || g.tr.dying) return;
+                var all = Subtree(g);
+                foreach (var x in all) foreach (var c in x.comps) c.dying = true;
+                foreach (var x in all) foreach (var c in x.comps.ToArray()) Disable(c);
+                foreach (var x in all) foreach (var c in x.comps.ToArray()) if (c.awoken && c is MonoBehaviour mb) Call(mb, mb.M.OnDestroy);
+                g.tr.parentT?.children.Remove(g.tr);
+                foreach (var x in all) { x.destroyed = true; foreach (var c in x.comps) Kill(c); }
+            }
+            else if (o is Component comp && !(o is Transform))
+            {
+                if (comp.dying) return;
+                comp.dying = true;
+                Disable(comp);
+                if (comp.awoken && comp is MonoBehaviour m) Call(m, m.M.OnDestroy);
+                comp.go.comps.Remove(comp);
+                Kill(comp);
+            }
+            else if (!(o is Transform)) o.destroyed = true;
         }
         static void Kill(Component c)
         {
             c.destroyed = true;
             c.live = false;
-            if (c is MonoBehaviour mb) { StopCoroutines(mb, co => true); CancelInvokes(mb, null); }
+            if (c is MonoBehaviour mb) { StopCoroutines(mb, co => true); CancelInvokes(mb); }
         }
 
+        // Only for a root object, as in Unity.
         internal static void DontDestroyOnLoad(Object target)
         {
             var g = target as GameObject ?? (target as Component)?.go;
-            if (g == null || g.isAsset) return;
-            if (g.tr.parentT != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
-            g.sceneData = ddolScene;
+            if (g != null && !g.isAsset && g.tr.parentT == null) g.sceneData = ddolScene;
         }
 
-        /// <summary>Drops the destroyed from the registries; done at the frame's end.</summary>
+        // Drops the destroyed from the registries, at the frame's end.
         static void Compact()
         {
             objects.RemoveAll(o => o.destroyed);
@@ -292,22 +221,8 @@ namespace UnityEngine
             cameras.RemoveAll(o => o.destroyed);
             colliders.RemoveAll(o => o.destroyed);
             bodies.RemoveAll(o => o.destroyed);
-            canvases.RemoveAll(o => o.destroyed);
             coroutines.RemoveAll(c => c.done);
             invokes.RemoveAll(i => i.dead);
-        }
-
-        /// <summary>Forgets every object without sending messages (Player.Reset).</summary>
-        static void ForgetAll()
-        {
-            foreach (var g in objects)
-            {
-                g.destroyed = true;
-                foreach (var c in g.comps) { c.destroyed = true; c.live = false; }
-            }
-            objects.Clear(); behaviours.Clear(); cameras.Clear(); colliders.Clear(); bodies.Clear(); canvases.Clear();
-            pending.Clear(); toDestroy.Clear(); coroutines.Clear(); invokes.Clear();
-            suspended = 0;
         }
     }
 }

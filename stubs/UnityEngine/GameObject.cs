@@ -1,27 +1,23 @@
-// Stands in for UnityEngine.GameObject: a named object with a Transform, components found by type,
-// tags and layers, activation that wakes and enables its scripts, and the scene-wide Find calls.
+// Stands in for UnityEngine.GameObject: a named object with a Transform, components found by type, a tag and
+// a layer, activation that wakes and enables its scripts, and the scene-wide Find calls.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> comps = new List<Component>();
         internal Transform tr;
         internal bool activeSelfFlag = true;
-        /// <summary>A prefab read from Resources: in no scene, never woken.</summary>
+        // A prefab read from Resources: in no scene, never woken.
         internal readonly bool isAsset;
-        /// <summary>The scene of a root object; children belong to their root's.</summary>
+        // The scene of a root object; children belong to their root's.
         internal SceneData sceneData;
         string tagValue = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false) { foreach (var t in components) AddComponent(t); }
         internal GameObject(string name, bool asset)
         {
             isAsset = asset;
@@ -38,7 +34,7 @@ namespace UnityEngine
         public string tag { get => tagValue; set => tagValue = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         public bool CompareTag(string t) => tagValue == t;
         public bool activeSelf => activeSelfFlag;
-        /// <summary>Active itself and under active parents, in a scene or not.</summary>
+        // Active itself and under active parents, in a scene or not.
         internal bool ActiveChain => activeSelfFlag && (tr.parentT == null || tr.parentT.go.ActiveChain);
         public bool activeInHierarchy => !isAsset && !destroyed && ActiveChain;
         public void SetActive(bool value)
@@ -49,34 +45,20 @@ namespace UnityEngine
             Engine.Refresh(this);
         }
         internal SceneData SceneOf => tr.root.go.sceneData;
-        public Scene scene => new Scene(SceneOf);
 
-        internal Component Find(Type t) { foreach (var c in comps) if (t.IsInstanceOfType(c)) return c; return null; }
+        internal Component Find(Type t) => comps.Find(t.IsInstanceOfType);
         public Component GetComponent(Type type) { Check(); return Find(type); }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string type) => comps.Find(c => c.GetType().Name == type || c.GetType().FullName == type);
-        public Component[] GetComponents(Type type) => comps.FindAll(type.IsInstanceOfType).ToArray();
         public T[] GetComponents<T>() => comps.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
 
-        /// <summary>Depth first from this object; objects not active (self and parents) are skipped unless asked.</summary>
-        internal void InChildren(Type t, bool includeInactive, List<Component> into, bool firstOnly)
+        // Depth first from this object; objects not active (themselves and their parents) are skipped unless asked.
+        void InChildren(Type t, bool includeInactive, List<Component> into, bool firstOnly)
         {
             if (!includeInactive && !ActiveChain) return;
-            foreach (var c in comps) if (t.IsInstanceOfType(c)) { into.Add(c); if (firstOnly) return; }
+            into.AddRange(comps.FindAll(t.IsInstanceOfType));
             foreach (var ch in tr.children.ToArray())
-            {
-                ch.go.InChildren(t, includeInactive, into, firstOnly);
-                if (firstOnly && into.Count > 0) return;
-            }
+                if (!firstOnly || into.Count == 0) ch.go.InChildren(t, includeInactive, into, firstOnly);
         }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            Check();
-            var l = new List<Component>();
-            InChildren(type, includeInactive, l, true);
-            return l.Count > 0 ? l[0] : null;
-        }
-        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             Check();
@@ -85,41 +67,33 @@ namespace UnityEngine
             return l.ToArray();
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c);
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            Check();
+            var l = new List<Component>();
+            InChildren(typeof(T), includeInactive, l, true);
+            return l.Count > 0 ? (T)(object)l[0] : default(T);
+        }
         public Component GetComponentInParent(Type type, bool includeInactive = false)
         {
             Check();
             for (var t = tr; t != null; t = t.parentT)
-                if (includeInactive || t.go.ActiveChain)
-                {
-                    var c = t.go.Find(type);
-                    if (c != null) return c;
-                }
+                if (includeInactive || t.go.ActiveChain) { var c = t.go.Find(type); if (c != null) return c; }
             return null;
         }
-        public T GetComponentInParent<T>(bool includeInactive = false) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
+        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
             Check();
-            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
-            {
-                Debug.LogError("AddComponent asking for invalid type '" + type + "'");
-                return null;
-            }
             if (typeof(Transform).IsAssignableFrom(type))
             {
                 if (type == typeof(RectTransform)) MakeRect();
                 return tr;
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in rc.types)
-                    if (req != null && !req.IsAbstract && Find(req) == null) AddComponent(req);
-            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && Find(type) != null)
-            {
-                Debug.LogWarning("The component " + type.Name + " can't be added because " + name + " already contains the same component.");
-                return null;
-            }
+                if (!rc.type.IsAbstract && Find(rc.type) == null) AddComponent(rc.type);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             Engine.ComponentAdded(c);
@@ -131,7 +105,7 @@ namespace UnityEngine
             comps.Add(c);
             if (!isAsset) Engine.Register(c);
         }
-        /// <summary>Turns the Transform into a RectTransform in place, keeping its values, parent and children.</summary>
+        // Turns the Transform into a RectTransform in place, keeping its values, parent and children.
         internal void MakeRect()
         {
             if (tr is RectTransform) return;
@@ -144,40 +118,22 @@ namespace UnityEngine
             old.destroyed = true;
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            foreach (var g in Engine.Subtree(this)) if (g.activeInHierarchy) any |= Engine.Send(g, methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        /// <summary>The first active object of the loaded scenes so named, or by path ("a/b"; "/a/b" from a root) when the name holds '/'.</summary>
+        // The first active object of the loaded scenes so named, or by path ("a/b") when the name holds '/'.
         public static GameObject Find(string name)
         {
-            if (name == null) return null;
-            bool rooted = name.StartsWith("/");
             string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
             foreach (var g in Engine.LiveObjects())
             {
-                if (g.name != parts[0] || (rooted && g.tr.parentT != null)) continue;
+                if (g.name != parts[0]) continue;
                 var t = parts.Length > 1 ? g.tr.Find(parts[1]) : g.tr;
                 if (t != null && t.go.activeInHierarchy) return t.go;
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
+        public static GameObject FindWithTag(string tag)
         {
-            var l = new List<GameObject>();
-            foreach (var g in Engine.LiveObjects()) if (g.tagValue == tag && g.activeInHierarchy) l.Add(g);
-            return l.ToArray();
+            foreach (var g in Engine.LiveObjects()) if (g.tagValue == tag && g.activeInHierarchy) return g;
+            return null;
         }
     }
 }

@@ -1,4 +1,4 @@
-// The engine's Instantiate (no Unity API of its own): a deep copy of a hierarchy as Unity makes one.
+// The engine's Instantiate (no Unity API): a deep copy of a hierarchy as Unity makes one.
 // A script keeps only what Unity would serialize (public or [SerializeField] fields of serializable
 // types); the engine's own components keep all their fields. References inside the copied hierarchy
 // point into the copy; runtime listeners and delegates are not copied. The copy wakes once whole.
@@ -16,32 +16,25 @@ namespace UnityEngine
         static readonly Assembly engineAssembly = typeof(Object).Assembly;
         const BindingFlags Fields = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var src = original as GameObject ?? (original as Component)?.go;
-            if (src == null)
-            {
-                var copy = original.CloneAsset();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            if (src == null) { var copy = original.Clone(); copy.name = original.name + "(Clone)"; return copy; }
             Suspend();
             try
             {
                 var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
                 var pairs = new List<(Component, Component)>();
                 var root = CloneTree(src, map, pairs);
-                foreach (var (s, d) in pairs) CopyComponent(s, d, map);
-                root.name = src.name + "(Clone)";
-                var rt = root.tr;
-                if (parent != null) rt.SetParentRaw(parent);
-                if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot.Value; }
-                else if (parent == null || worldStays)
+                foreach (var (s, d) in pairs)
                 {
-                    rt.position = src.tr.position;
-                    rt.rotation = src.tr.rotation;
+                    if (s is Behaviour sb) ((Behaviour)d).enabledFlag = sb.enabledFlag;
+                    CopyFields(s, d, s.GetType(), IsEngineType(s.GetType()), map, 0);
                 }
+                root.name = src.name + "(Clone)";
+                if (parent != null) root.tr.SetParentRaw(parent);
+                else { root.tr.position = src.tr.position; root.tr.rotation = src.tr.rotation; }
                 return (Object)map[original];
             }
             finally { Resume(); }
@@ -50,12 +43,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<(Component, Component)> pairs)
         {
             var g = new GameObject(src.name, false) { tag = src.tag, layer = src.layer, activeSelfFlag = src.activeSelfFlag };
-            if (src.tr is RectTransform srt)
-            {
-                g.MakeRect();
-                var drt = (RectTransform)g.tr;
-                drt.aMin = srt.aMin; drt.aMax = srt.aMax; drt.piv = srt.piv; drt.size = srt.size;
-            }
+            if (src.tr is RectTransform srt) { g.MakeRect(); ((RectTransform)g.tr).sizeDelta = srt.sizeDelta; }
             g.tr.lp = src.tr.lp; g.tr.lr = src.tr.lr; g.tr.ls = src.tr.ls;
             map[src] = g;
             map[src.tr] = g.tr;
@@ -73,12 +61,6 @@ namespace UnityEngine
 
         static bool IsEngineType(Type t) => t.Assembly == engineAssembly;
 
-        static void CopyComponent(Component s, Component d, Dictionary<object, object> map)
-        {
-            if (s is Behaviour sb) ((Behaviour)d).enabledFlag = sb.enabledFlag;
-            CopyFields(s, d, s.GetType(), IsEngineType(s.GetType()), map, 0);
-        }
-
         static void CopyFields(object s, object d, Type type, bool all, Dictionary<object, object> map, int depth)
         {
             for (var t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
@@ -92,7 +74,7 @@ namespace UnityEngine
                 }
         }
 
-        /// <summary>The field types Unity serializes.</summary>
+        // The field types Unity serializes.
         static bool Serializable(Type t, int depth)
         {
             if (depth > 7) return false;

@@ -1,43 +1,38 @@
-// The engine's frame (no Unity API of its own): a fixed step of game time, then FixedUpdate and
-// physics, Start, Update, coroutines and Invoke, LateUpdate, OnGUI, end-of-frame coroutines,
-// destruction and scene loads, in Unity's order.
+// The engine's frame (no Unity API): a fixed step of game time; FixedUpdate and physics; Start, Update,
+// coroutines, Invoke and Player.OnTick; LateUpdate; OnGUI; end-of-frame coroutines; destruction and scene
+// loads; in Unity's order. Also coroutines, Invoke, scenes, pause, quit and reset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
     internal sealed class SceneData
     {
-        public int handle, buildIndex;
         public string name;
-        public bool loaded;
-        static int nextHandle;
-        public SceneData(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; handle = ++nextHandle; loaded = true; }
+        public int buildIndex;
+        public SceneData(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
     }
 
     internal static partial class Engine
     {
-        internal static float step = 0.02f, timeScale = 1f;
-        internal static double now, unscaledNow, levelLoadTime;
-        internal static float deltaTime = 0.02f;
+        internal static float step = 1f / 30, timeScale = 1f, deltaTime = 1f / 30;
+        internal static double now;
         internal static int frame;
         internal static bool paused, quit, quitRequested;
 
-        // ---- coroutines ----
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         enum Phase { Fixed, Update, EndOfFrame }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
+        // Runs at once to its first yield; refused on an inactive object, as in Unity.
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("routine is null");
-            if (mb.destroyed || mb.go == null || !mb.go.activeInHierarchy)
+            if (mb.destroyed || !mb.go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = mb, root = routine, method = method };
+            var co = new Coroutine { owner = mb, root = routine };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -45,9 +40,9 @@ namespace UnityEngine
         }
         internal static void StopCoroutines(MonoBehaviour mb, Predicate<Coroutine> which)
         {
-            foreach (var co in coroutines) if (co.owner == mb && !co.done && which(co)) co.done = true;
+            foreach (var co in coroutines) if (co.owner == mb && which(co)) co.done = true;
         }
-        /// <summary>Runs the coroutine to its next yield; a yielded IEnumerator runs nested at once.</summary>
+        // To the next yield; a yielded IEnumerator runs nested at once, a finished one resumes its caller.
         static void Step(Coroutine co)
         {
             while (!co.done)
@@ -55,7 +50,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e, co.owner); co.done = true; return; }
+                catch (Exception e) { Debug.LogException(e); co.done = true; return; }
                 if (co.done) return;
                 if (!more)
                 {
@@ -72,6 +67,7 @@ namespace UnityEngine
                 return;
             }
         }
+        // A coroutine waiting on this one resumes at once.
         static void Finish(Coroutine co)
         {
             co.done = true;
@@ -80,23 +76,13 @@ namespace UnityEngine
         }
         static bool Ready(Coroutine co, Phase phase)
         {
-            switch (co.wait)
-            {
-                case WaitForEndOfFrame _: return phase == Phase.EndOfFrame;
-                case WaitForFixedUpdate _: return phase == Phase.Fixed && frame > co.waitFrame;
-                case Coroutine c: return c.done;
-                default:
-                    if (phase != Phase.Update || frame <= co.waitFrame) return false;
-                    switch (co.wait)
-                    {
-                        case WaitForSeconds _: return now >= co.until - 1e-6;
-                        case AsyncOperation op: return op.isDone;
-                        case CustomYieldInstruction cy:
-                            try { return !cy.keepWaiting; }
-                            catch (Exception e) { Debug.LogException(e, co.owner); co.done = true; return false; }
-                        default: return true;
-                    }
-            }
+            if (co.wait is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
+            if (co.wait is WaitForFixedUpdate) return phase == Phase.Fixed && frame > co.waitFrame;
+            if (phase != Phase.Update || frame <= co.waitFrame) return false;
+            if (co.wait is WaitForSeconds) return now >= co.until - 1e-6;
+            if (co.wait is AsyncOperation op) return op.isDone;
+            if (co.wait is CustomYieldInstruction cy) return !cy.keepWaiting;
+            return !(co.wait is Coroutine c) || c.done;
         }
         static void RunCoroutines(Phase phase)
         {
@@ -105,123 +91,86 @@ namespace UnityEngine
             {
                 var co = coroutines[i];
                 if (co.done) continue;
-                if (co.owner.destroyed || !co.owner.go.activeInHierarchy) { co.done = true; continue; }
-                if (Ready(co, phase)) Step(co);
+                if (co.owner.destroyed || !co.owner.go.activeInHierarchy) co.done = true;
+                else if (Ready(co, phase)) Step(co);
             }
         }
 
-        // ---- Invoke ----
+        // Invoke goes on while the object is inactive, as in Unity; it ends with the script.
         internal sealed class Invocation { public MonoBehaviour mb; public string name; public double at; public float rate; public int frame; public bool dead; }
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static void AddInvoke(MonoBehaviour mb, string name, float delay, float rate) =>
             invokes.Add(new Invocation { mb = mb, name = name, at = now + Math.Max(0f, delay), rate = rate, frame = frame });
-        internal static void CancelInvokes(MonoBehaviour mb, string name)
-        {
-            foreach (var i in invokes) if (i.mb == mb && (name == null || i.name == name)) i.dead = true;
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Exists(i => !i.dead && i.mb == mb && (name == null || i.name == name));
+        internal static void CancelInvokes(MonoBehaviour mb) { foreach (var i in invokes) if (i.mb == mb) i.dead = true; }
         static void RunInvokes()
         {
             int n = invokes.Count;
             for (int k = 0; k < n; k++)
             {
                 var i = invokes[k];
-                if (i.dead) continue;
-                if (i.mb.destroyed) { i.dead = true; continue; }
-                if (frame <= i.frame || now < i.at - 1e-6) continue;
+                if (i.dead || frame <= i.frame || now < i.at - 1e-6) continue;
                 if (i.rate > 0) i.at += i.rate; else i.dead = true;
                 var m = Messages.Find(i.mb.GetType(), i.name, 0);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
-                else Call(i.mb, new Messages.Msg { m = m, n = 0 });
+                else Call(i.mb, new Messages.Msg { m = m });
             }
         }
 
-        // ---- scenes ----
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static readonly List<string> buildOrder = new List<string>();
-        internal static readonly List<SceneData> loadedScenes = new List<SceneData>();
         internal static SceneData activeScene = new SceneData("Untitled", -1), ddolScene = new SceneData("DontDestroyOnLoad", -1), creationScene;
-        sealed class SceneRequest { public string name; public LoadSceneMode mode; public AsyncOperation op; }
-        static readonly List<SceneRequest> sceneRequests = new List<SceneRequest>();
+        static readonly List<(string name, AsyncOperation op)> sceneRequests = new List<(string, AsyncOperation)>();
 
-        static Engine() { loadedScenes.Add(activeScene); }
-
-        internal static string SceneName(int buildIndex) => buildIndex >= 0 && buildIndex < buildOrder.Count ? buildOrder[buildIndex] : null;
-        internal static AsyncOperation RequestScene(string name, LoadSceneMode mode, bool async)
+        // A load asked in a frame happens at its end; an asynchronous one first climbs to 0.9 over three frames
+        // and waits there while allowSceneActivation is false.
+        internal static AsyncOperation RequestScene(string name, bool async)
         {
-            if (name == null || !builders.ContainsKey(name))
+            if (!builders.ContainsKey(name))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
                 return null;
             }
-            var r = new SceneRequest { name = name, mode = mode, op = async ? new AsyncOperation() : null };
-            sceneRequests.Add(r);
-            return r.op;
+            var op = async ? new AsyncOperation() : null;
+            sceneRequests.Add((name, op));
+            return op;
         }
         static void RunSceneRequests()
         {
-            for (int i = 0; i < sceneRequests.Count;)
+            foreach (var r in sceneRequests.ToArray())
             {
-                var r = sceneRequests[i];
-                if (r.op != null)
+                if (r.op != null && (r.op.progressValue < 0.9f || !r.op.allowSceneActivation))
                 {
-                    r.op.progressValue = Math.Max(r.op.progressValue, 0.9f);
-                    if (!r.op.allowSceneActivation) { i++; continue; }
+                    r.op.progressValue = Math.Min(0.9f, r.op.progressValue + 0.3f);
+                    continue;
                 }
-                sceneRequests.RemoveAt(i);
-                LoadScene(r.name, r.mode);
-                r.op?.Complete();
+                sceneRequests.Remove(r);
+                LoadScene(r.name);
+                if (r.op != null) { r.op.progressValue = 1f; r.op.isDone = true; }
             }
         }
-        /// <summary>Unloads the open scenes (but what is kept with DontDestroyOnLoad) and builds the named one.</summary>
-        internal static void LoadScene(string name, LoadSceneMode mode)
+        // Everything but what DontDestroyOnLoad keeps goes; the builder makes the new scene's objects, which wake
+        // once all exist.
+        internal static void LoadScene(string name)
         {
-            if (!builders.TryGetValue(name, out var build)) { RequestScene(name, mode, false); return; }
-            var prev = activeScene;
-            if (mode == LoadSceneMode.Single)
-            {
-                foreach (var g in objects.ToArray())
-                    if (!g.destroyed && g.tr.parentT == null && g.sceneData != ddolScene) DestroyNow(g, false);
-                foreach (var s in loadedScenes.ToArray())
-                {
-                    s.loaded = false;
-                    Guard(() => SceneManager.sceneUnloaded?.Invoke(new Scene(s)), null);
-                }
-                loadedScenes.Clear();
-            }
-            var sd = new SceneData(name, buildOrder.IndexOf(name));
-            loadedScenes.Add(sd);
-            if (mode == LoadSceneMode.Single) { activeScene = sd; levelLoadTime = now; }
-            Build(sd, build);
-            Guard(() => SceneManager.sceneLoaded?.Invoke(new Scene(sd), mode), null);
-            if (mode == LoadSceneMode.Single) Guard(() => SceneManager.activeSceneChanged?.Invoke(new Scene(prev), new Scene(sd)), null);
-        }
-        /// <summary>Runs a builder with waking held back, so Awake and OnEnable come once all its objects exist.</summary>
-        internal static void Build(SceneData into, Action build)
-        {
-            var before = creationScene;
-            creationScene = into;
+            if (!builders.TryGetValue(name, out var build)) { RequestScene(name, false); return; }
+            foreach (var g in objects.ToArray())
+                if (!g.destroyed && g.tr.parentT == null && g.sceneData != ddolScene) DestroyNow(g);
+            activeScene = new SceneData(name, buildOrder.IndexOf(name));
+            creationScene = activeScene;
             Suspend();
             try { build(); }
             catch (Exception e) { Debug.LogException(e); }
-            finally
-            {
-                creationScene = before;
-                Resume();
-            }
+            finally { creationScene = null; Resume(); }
         }
 
-        // ---- the frame ----
         internal static void Frame()
         {
             if (quit || paused) return;
             frame++;
             deltaTime = step * timeScale;
             now += deltaTime;
-            unscaledNow += step;
             WWW.ResolvePending();
             Input.NextFrame();
-            foreach (var c in canvases.ToArray()) if (c.live) c.Sync();
             StartPass();
             ForEach(m => m.FixedUpdate);
             Physics.Simulate(deltaTime);
@@ -241,16 +190,13 @@ namespace UnityEngine
             if (quitRequested) Quit();
             Compact();
         }
+        // Start, once, to scripts that are live and have not had it.
         static void StartPass()
         {
             for (int i = 0; i < behaviours.Count; i++)
             {
                 var mb = behaviours[i];
-                if (mb.live && !mb.started && !mb.destroyed)
-                {
-                    mb.started = true;
-                    Call(mb, mb.M.Start);
-                }
+                if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, mb.M.Start); }
             }
         }
         static void ForEach(Func<Messages, Messages.Msg> pick)
@@ -259,53 +205,41 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 var mb = behaviours[i];
-                if (!mb.live || !mb.started || mb.destroyed) continue;
-                var msg = pick(mb.M);
-                if (msg != null) Call(mb, msg);
+                if (mb.live && mb.started && !mb.destroyed) Call(mb, pick(mb.M));
             }
         }
 
         internal static void Pause(bool p)
         {
             if (paused == p || quit) return;
-            if (p)
-            {
-                Broadcast(m => m.OnApplicationFocus, false);
-                Broadcast(m => m.OnApplicationPause, true);
-                PlayerPrefs.Save();
-                paused = true;
-            }
-            else
-            {
-                paused = false;
-                Broadcast(m => m.OnApplicationPause, false);
-                Broadcast(m => m.OnApplicationFocus, true);
-            }
+            paused = false;
+            Broadcast(m => m.OnApplicationPause, p);
+            if (p) PlayerPrefs.Save();
+            paused = p;
         }
-        /// <summary>OnApplicationQuit to the scripts of active objects, then every object goes, then PlayerPrefs are written.</summary>
+        // OnApplicationQuit to the scripts of active objects, then every object goes and PlayerPrefs are written.
         internal static void Quit()
         {
             if (quit) return;
-            quitRequested = false;
             Broadcast(m => m.OnApplicationQuit, null);
             foreach (var g in objects.ToArray())
-                if (!g.destroyed && g.tr.parentT == null) DestroyNow(g, false);
+                if (!g.destroyed && g.tr.parentT == null) DestroyNow(g);
             PlayerPrefs.Save();
             quit = true;
         }
 
+        // Forgets every object, scene, coroutine and invoke without messages; time back at 0.
         internal static void Reset()
         {
-            ForgetAll();
-            builders.Clear(); buildOrder.Clear(); loadedScenes.Clear(); sceneRequests.Clear();
+            foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) { c.destroyed = true; c.live = false; } }
+            objects.Clear(); behaviours.Clear(); cameras.Clear(); colliders.Clear(); bodies.Clear();
+            pending.Clear(); toDestroy.Clear(); coroutines.Clear(); invokes.Clear(); builders.Clear(); buildOrder.Clear(); sceneRequests.Clear();
+            suspended = 0;
             activeScene = new SceneData("Untitled", -1);
             ddolScene = new SceneData("DontDestroyOnLoad", -1);
-            creationScene = null;
-            loadedScenes.Add(activeScene);
-            now = unscaledNow = levelLoadTime = 0;
+            now = 0;
             frame = 0;
             timeScale = 1f;
-            deltaTime = step;
             paused = quit = quitRequested = false;
         }
     }

@@ -1,6 +1,5 @@
-// Stands in for Unity's static services: Debug (lines to Player.Log), Time (the player's fixed step),
-// Screen, Application (paths, platform, Quit), ScreenCapture, PlayerPrefs (a file under
-// persistentDataPath, the folder FARM_DATA_DIR names) and SystemInfo.
+// Stands in for Unity's static services: Debug (lines to Player.Log), Time (the player's fixed step), Screen,
+// Application (the phone's paths under FARM_DATA_DIR), PlayerPrefs (a file there) and SystemInfo.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,99 +7,52 @@ using System.Xml.Linq;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-
-    /// <summary>A line each: the message for Log; "Warning: ", "Error: " or "Exception: Type: message" and its top frames for the others.</summary>
     public static class Debug
     {
         static readonly object gate = new object();
+        static void Write(string line) { lock (gate) Player.Log?.Invoke(line); }
         static string Text(object m) => m == null ? "Null" : m.ToString();
-        public static bool isDebugBuild => true;
-        public static void Log(object message) => Write(LogType.Log, Text(message), "");
-        public static void Log(object message, Object context) => Log(message);
+        public static void Log(object message) => Write(Text(message));
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Write(LogType.Warning, Text(message), "Warning: ");
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-        public static void LogError(object message) => Write(LogType.Error, Text(message), "Error: ");
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-        public static void LogException(Exception exception) => LogException(exception, null);
-        public static void LogException(Exception e, Object context)
+        public static void LogWarning(object message) => Write("[warn] " + Text(message));
+        public static void LogError(object message) => Write("[error] " + Text(message));
+        // "[error] Type: message" and the top frames of the script's stack.
+        public static void LogException(Exception e)
         {
-            var s = e.GetType().Name + ": " + e.Message;
+            var s = "[error] " + e.GetType().Name + ": " + e.Message;
             int shown = 0;
-            foreach (var frame in (e.StackTrace ?? "").Split('\n'))
-                if (shown < 3 && !frame.Contains(" System.Reflection.") && !frame.Contains(" UnityEngine.Engine.") && !frame.Contains(" InvokeStub_")) { s += "\n" + frame.TrimEnd(); shown++; }
-            Write(LogType.Exception, s, "Exception: ");
+            foreach (var f in (e.StackTrace ?? "").Split('\n'))
+                if (shown < 3 && !f.Contains(" System.Reflection.") && !f.Contains(" UnityEngine.Engine.") && !f.Contains(" InvokeStub_")) { s += "\n" + f.TrimEnd(); shown++; }
+            Write(s);
         }
-        public static void Assert(bool condition, object message = null) { if (!condition) Write(LogType.Assert, Text(message ?? "Assertion failed"), "Error: "); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
-
-        static void Write(LogType type, string message, string prefix)
-        {
-            lock (gate)
-            {
-                Player.Log?.Invoke(prefix + message);
-                Application.RaiseLog(message, type);
-            }
-        }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class Time
     {
         public static float deltaTime => Engine.deltaTime;
         public static float time => (float)Engine.now;
-        public static float fixedDeltaTime { get => Engine.step * Engine.timeScale; set { } }
-        public static float fixedTime => (float)Engine.now;
-        public static float unscaledDeltaTime => Engine.step;
-        public static float unscaledTime => (float)Engine.unscaledNow;
-        public static float smoothDeltaTime => Engine.deltaTime;
         public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = Math.Max(0f, value); }
         public static int frameCount => Engine.frame;
-        public static float realtimeSinceStartup => (float)Engine.unscaledNow;
-        public static float timeSinceLevelLoad => (float)(Engine.now - Engine.levelLoadTime);
     }
-
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
     public static class Screen
     {
-        internal static int w = 1920, h = 1080;
+        internal static int w = 1080, h = 1920;
         public static int width => w;
         public static int height => h;
-        public static float dpi => 160f;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; } = true;
-        public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; }
     }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8,
-        Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20
-    }
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
-        internal static RuntimePlatform plat = RuntimePlatform.Android;
-        public static RuntimePlatform platform => plat;
+        // The phone: the game takes its Android paths (share sheet, player choice).
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isMobilePlatform => plat == RuntimePlatform.Android || plat == RuntimePlatform.IPhonePlayer;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-        /// <summary>The folder of the built program.</summary>
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-        /// <summary>The folder FARM_DATA_DIR names, read at each use; else one in the user's local application data.</summary>
+        // FARM_DATA_DIR (read at each use), else a folder in the user's local application data.
         public static string persistentDataPath
         {
             get
@@ -109,38 +61,31 @@ namespace UnityEngine
                 return string.IsNullOrEmpty(dir) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ARFarm") : dir;
             }
         }
+        // The project's Assets folder, under persistentDataPath, with the Common and Resources folders the game writes into.
+        public static string dataPath
+        {
+            get
+            {
+                var d = Path.Combine(persistentDataPath, "Assets");
+                Directory.CreateDirectory(Path.Combine(d, "Common"));
+                Directory.CreateDirectory(Path.Combine(d, "Resources"));
+                return d;
+            }
+        }
         public static string streamingAssetsPath => dataPath + "/StreamingAssets";
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "ARFarm");
-        public static string productName => "ARFarm";
-        public static string version => "1.0";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
-        public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
-        /// <summary>The player quits at the end of this frame.</summary>
+        // The player quits at the end of this frame.
         public static void Quit() => Engine.quitRequested = true;
-        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-        public static void CaptureScreenshot(string filename) => ScreenCapture.CaptureScreenshot(filename);
-
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-        internal static void RaiseLog(string m, LogType t) => logMessageReceived?.Invoke(m, "", t);
-    }
-
-    public static class ScreenCapture
-    {
-        /// <summary>Writes a grey PNG of the screen's size; a relative name is under persistentDataPath, as on a phone.</summary>
+        // A grey PNG of the screen's size, under persistentDataPath as on the phone.
         public static void CaptureScreenshot(string filename)
         {
-            string path = Path.Combine(Application.persistentDataPath, filename);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            Directory.CreateDirectory(persistentDataPath);
             var t = new Texture2D(Screen.width, Screen.height);
             t.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-            File.WriteAllBytes(path, t.EncodeToPNG());
+            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), t.EncodeToPNG());
         }
     }
 
-    /// <summary>Kept in PlayerPrefs.xml under Application.persistentDataPath, written at every change.</summary>
+    // Kept in PlayerPrefs.xml under persistentDataPath: read on first use, written at every change.
     public static class PlayerPrefs
     {
         static Dictionary<string, object> data;
@@ -174,8 +119,7 @@ namespace UnityEngine
         {
             var root = new XElement("PlayerPrefs");
             foreach (var kv in D)
-                root.Add(new XElement(kv.Value is int ? "int" : kv.Value is float ? "float" : "string", new XAttribute("key", kv.Key),
-                    kv.Value is float f ? f.ToString("R") : kv.Value.ToString()));
+                root.Add(new XElement(kv.Value is int ? "int" : kv.Value is float ? "float" : "string", new XAttribute("key", kv.Key), kv.Value is float f ? f.ToString("R") : kv.Value.ToString()));
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             new XDocument(root).Save(file);
         }
@@ -183,11 +127,15 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier => "0123456789abcdef0123456789abcdef";
-        public static string deviceModel => "Stand-in Phone";
-        public static string deviceName => "phone";
-        public static string operatingSystem => "Android OS 8.0.0 / API-26";
-        public static bool supportsGyroscope => false;
+        // Made once and kept in persistentDataPath, as a phone keeps its id.
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                var f = Path.Combine(Application.persistentDataPath, "device-id");
+                if (!File.Exists(f)) { Directory.CreateDirectory(Application.persistentDataPath); File.WriteAllText(f, Guid.NewGuid().ToString("N")); }
+                return File.ReadAllText(f).Trim();
+            }
+        }
     }
-    public static class Handheld { public static void Vibrate() { } }
 }
