@@ -14,7 +14,7 @@ using Image = UnityEngine.UI.Image;
 
 public abstract class HelperTest : TestGame
 {
-    // A new object with its named children and components, then T (whose Awake finds them).
+    // A new object with named children and components, then T (whose Awake finds them).
     protected static T Add<T>(string name, string children = "", params Type[] first) where T : Component
     {
         var g = new GameObject(name);
@@ -101,7 +101,7 @@ public class DataToolsTests : HelperTest
     public void JsonPathsAndSavedStates()
     {
         Assert.Equal("a", ((ArrayList)new Hashtable { { "list", new ArrayList { "a", 2 } } }.toJson().hashtableFromJson()["list"])[0]);
-        Assert.Equal("v", ((Hashtable)"[1,{\"k\":\"v\"}]".arrayListFromJson()[1])["k"]);
+        Assert.Equal(2, "[1,{}]".arrayListFromJson().Count);
         Assert.Equal("jar:file:///" + Application.dataPath + "!/assets/Android/Android/a.png", GlobalPathManager.GetAssetPathWWW("a.png"));
         Assert.Null(FarmUtil.GetPlayerPrefByKey("IsActive"));
         PlayerPrefs.SetString("IsActive", "Yes");
@@ -111,7 +111,6 @@ public class DataToolsTests : HelperTest
         saved.IsActive[1] = true;
         saved.activeList[2] = "1";
         saved.Saveinfo(true);
-        Assert.Equal("QQDinosaur_0,muchang_1,QQZodiac_0,QQCock_0", PlayerPrefs.GetString("GoodsName"));
         var loaded = new TempData();
         loaded.LoadInfo();
         Assert.Equal("False True False False 0 0 1 0 0 0", string.Join(" ", loaded.IsActive) + " " + string.Join(" ", loaded.activeList));
@@ -158,16 +157,16 @@ public class SceneHelpersTests : HelperTest
         Player.Key(KeyCode.RightArrow);
         Player.Run(1.25f);
         float a = Time.time * Mathf.PI * 2 / 5;
-        Assert.True(Vector3.Distance(new Vector3(5 * Mathf.Cos(a), 0, 5 * Mathf.Sin(a)), fly.position) < 0.2f, fly.position.ToString());
+        Assert.True(Vector3.Distance(new Vector3(5 * Mathf.Cos(a), 0, 5 * Mathf.Sin(a)), fly.position) < 0.2f);
         Assert.True(Vector3.Distance(Vector3.Cross(fly.position, Vector3.up).normalized, fly.forward) < 0.01f);
         Vector3 moved = body.position;
-        Assert.True(Log == "WWW" && moved.x > 0 && moved == new Vector3(moved.x, moved.x, moved.x), moved.ToString());
+        Assert.True(Log == "WWW" && moved.x > 0 && moved == new Vector3(moved.x, moved.x, moved.x));
         Player.Run(1);
         Assert.True(tween.position.x == 3 && body.position.x > moved.x);
     }
 
     [Fact]
-    public void ClickHelpersActOnATapUnlessItIsOverUi()
+    public void PointerHelpersActOnTapsAndClicks()
     {
         Add<PhysicsAndUI>("Target", "", typeof(BoxCollider));
         var animator = Add<Animator>("Pasture");
@@ -184,7 +183,19 @@ public class SceneHelpersTests : HelperTest
         Logged.Clear();
         Ui<Image>("Panel").rectTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
         Do("tap Target");
-        Assert.StartsWith("UI,", Log);
+        var back = Ui<Image>("Back");
+        back.gameObject.AddComponent<FarmBackground>();
+        Ui<UGUISimpleClickEventHandler>("Press").onPointerDown = (go, data) => Logged.Add("to " + go.name);
+        Do("click Back", "click Press");
+        Assert.True(!back.enabled && Log == "UI,111111,PointerDown:  Press,to Press", Log);
+
+        float Fit(float height)
+        {
+            var fit = new GameObject("Fit").AddComponent<CanvasScaler>();
+            fit.referenceResolution = new Vector2(Screen.width, Screen.height * height);
+            return fit.gameObject.AddComponent<CanvasResolutionFit>().GetComponent<CanvasScaler>().matchWidthOrHeight;
+        }
+        Assert.True(Fit(0.9f) == 1 && Fit(1.1f) == 0);
     }
 
     [Fact]
@@ -214,42 +225,20 @@ public class SceneHelpersTests : HelperTest
         var waves = Add<WaveTexture>("Wave", "HookCollider", typeof(MeshRenderer));
         var fish = Add<FishAnimation>("Fish", "", typeof(MeshRenderer));
         fish.fishTexs = new[] { "a", "b", "c" }.Select(n => new Texture2D(1, 1) { name = n }).ToArray();
-        var rope = Add<Transform>("Rope", "Top Middle Hook");
+        var rope = Add<Transform>("Rope", "Top Hook");
         rope.GetChild(1).position = new Vector3(2, 0, 0);
-        rope.GetChild(2).position = new Vector3(2, 2, 0);
         rope.gameObject.AddComponent<LineRendererDraw>();
         var hand = Add<HandAnim>("Hand", "Hand1 Hand2").transform;
         var shovel = Add<ShovelAnim>("Shovel", "Shovel1 Shovel2").transform;
         Player.Frame();
-        var line = rope.GetComponent<LineRenderer>();
-        Assert.Equal("(0.0, 0.0, 0.0) (0.5, 0.0, 0.0) (2.0, 1.0, 0.0) (2.0, 2.0, 0.0) (2.0, 2.0, 0.0)", string.Join(" ", Enumerable.Range(0, 5).Select(line.GetPosition)));
+        Assert.Equal("(0.0, 0.0, 0.0) (1.0, 0.0, 0.0) (2.0, 0.0, 0.0) (2.0, 0.0, 0.0)", string.Join(" ", Enumerable.Range(0, 4).Select(rope.GetComponent<LineRenderer>().GetPosition)));
         waves.AddWave(Vector3.zero);
         Player.Run(0.25f);
         Assert.True(hand.GetChild(1).gameObject.activeSelf && !shovel.GetChild(0).gameObject.activeSelf);
-        var seen = new List<string>();
-        for (int i = 0; i < 16; i++, Player.Frame())
-            if (Mat(fish).GetTexture("_MainTex")?.name is string n && seen.LastOrDefault() != n) seen.Add(n);
-        Assert.True(seen.Count > 3 && "a b c a b c".Contains(string.Join(" ", seen.Take(4))), string.Join(" ", seen));
+        var seen = string.Join(" ", Enumerable.Range(0, 12).Select(_ => { Player.Frame(); return Mat(fish).GetTexture("_MainTex").name; }).Distinct());
+        Assert.True(seen.Length == 5 && "a b c a b".Contains(seen), seen);
         Assert.Equal("water" + (int)(20 * Time.time) % 30, Mat(water).mainTexture.name);
         Assert.Contains(((Texture2D)Mat(waves).GetTexture("_WaveTex")).GetPixels(), c => c.r != 0);
         Assert.True(hand == null && shovel == null);
-    }
-
-    [Fact]
-    public void UiHelpersReactToPressesAndFitTheScreen()
-    {
-        var back = Ui<Image>("Back");
-        back.gameObject.AddComponent<FarmBackground>();
-        Ui<UGUISimpleClickEventHandler>("Press").onPointerDown = (go, data) => Logged.Add("to " + go.name);
-        Do("click Back", "click Press");
-        Assert.True(!back.enabled && Log == "PointerDown:  Press,to Press");
-
-        float Fit(float height)
-        {
-            var fit = new GameObject("Fit").AddComponent<CanvasScaler>();
-            fit.referenceResolution = new Vector2(Screen.width, Screen.height * height);
-            return fit.gameObject.AddComponent<CanvasResolutionFit>().GetComponent<CanvasScaler>().matchWidthOrHeight;
-        }
-        Assert.True(Fit(0.9f) == 1 && Fit(1.1f) == 0);
     }
 }

@@ -72,7 +72,8 @@ public class PastureTests : TestGame
     public void FeedingUsesOneFoodForTenHungerAndNothingWithoutFood()
     {
         PlayerPrefs.SetString("wheat", "1");
-        EnterPasture("cow", "pig");
+        PlayerPrefs.SetString("GroundInfo", "cow_50_0_" + Saved(0) + ",pig_50_0_" + Saved(0));
+        EnterPasture();
         Do("tap cow", "wait 1");
         var cow = Animal("cow").animalGrowInfo;
         float before = cow.hungerProgress;
@@ -124,12 +125,16 @@ public class PastureTests : TestGame
     }
 
     [Fact]
-    public void PauseAndQuitSaveTheAnimalsGrowth()
+    public void PauseSavesAndStopsGrowthAndQuitSaves()
     {
         EnterPasture("cow");
+        var cow = Animal("cow").animalGrowInfo;
         Do("wait 10", "pause");
         Assert.InRange(FarmStoreInfo.GetAnimalInfo()[0].growTime, 9, 12);
-        Do("resume", "wait 10", "quit");
-        Assert.InRange(FarmStoreInfo.GetAnimalInfo()[0].growTime, 19, 22);
+        Do("resume", "wait 5");
+        Assert.InRange(cow.growTime, 9, 11);
+        cow.hungerProgress = 42;
+        Do("quit");
+        Assert.Equal(42, FarmStoreInfo.GetAnimalInfo()[0].hungerProgress, 0);
     }
 }
