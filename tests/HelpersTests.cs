@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
@@ -55,12 +54,13 @@ public class PanelAndSceneCallsTests : HelperTest
         bool loaded = false, shown = false;
         SceneChangeManager.Instance.LoadNormalSceneByLoading(Scene.NewNormalScene, () => loaded = true);
         var bar = new List<string>();
-        for (int i = 0; i < 90 && !loaded; i++, Player.Frame()) bar.Add(Active("LoadingPercent")?.GetComponent<Text>().text);
-        Assert.Equal(Enumerable.Range(1, 30).Select(p => p + "%"), bar.Where(p => p?.Length > 0).Distinct());
-        Assert.True(loaded && GameObject.Find("NormalCamera") != null);
+        for (int i = 0; i < 90 && !loaded; i++, Player.Frame())
+            bar.Add(Active("LoadingPercent")?.GetComponent<Text>().text + (GameObject.Find("NormalCamera") ? " loaded" : ""));
+        // The new scene comes only once the bar is full.
+        Assert.Equal(Enumerable.Range(1, 30).Select(p => p + "%").Append("30% loaded"), bar.Where(p => p.Length > 0).Distinct());
         SceneChangeManager.Instance.ShowNextScene(() => shown = true);
         Player.Run(0.9f);
-        Assert.True(!shown && Active("ImgMask") != null);
+        Assert.True(loaded && !shown && Active("ImgMask") != null);
         Player.Run(0.2f);
         Assert.True(shown);
         Player.Run(1.2f);
@@ -74,8 +74,6 @@ public class DataToolsTests : HelperTest
     public void CurveAndTreeWritersAndTheCurveReaderUseTheirXml()
     {
         string curves = Application.dataPath + "/Common/AnimationCurveInfos.xml", trees = Application.dataPath + "/Resources/TreeInfo.xml";
-        Directory.CreateDirectory(Application.dataPath + "/Common"); // the Unity project's Assets/Common
-        File.Delete(curves);
         var writer = Add<AnimationCurveWriter>("Tools", "", typeof(CreateSimpleXMLTreeInfo));
         writer.curve1 = Line();
         writer.curve2 = new AnimationCurve(new Keyframe(0, 2, 0, 0));
@@ -87,7 +85,6 @@ public class DataToolsTests : HelperTest
         string Xml(string file) => string.Join(" ", XDocument.Load(file).Root.Elements().Select(e => e.Name + ":" + string.Join(",", (e.Element("Key") ?? e).Attributes().Select(a => a.Value))));
         Assert.Equal("curve2:0_2_0_0 curve1:0_0_1_1", Xml(curves));
         Assert.Equal("Tree:100,Tree0,60,0.1_0.5_1.0 Tree:101,Tree1,60,0.1_0.5_1.0", Xml(trees));
-        File.Delete(trees);
 
         Logged.Clear();
         AnimationCurveReader.Load("Common", "AnimationCurveInfos");

@@ -31,6 +31,7 @@ public class PastureTests : TestGame
         Do("tap LiHe", "wait 0.5");
         Assert.True(anim.enabled);
         Assert.False(NewFarmSceneControl.Instance.pastureControl.isFirst);
+        Assert.Null(Active("LiHe"));
         Do("track PastureTarget lost");
         Assert.Null(Active("Ground"));
     }
