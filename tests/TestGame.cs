@@ -24,6 +24,10 @@ public abstract class TestGame : IDisposable
 
     protected List<string> Logged;
 
+    // Before any test first reads ServerTool (whose URLs are kept from then on): the licence stand-in, served in this process.
+    [ModuleInitializer]
+    internal static void ServeLicence() => Environment.SetEnvironmentVariable("FARM_SERVER_URL", LicenceServer.Start(0));
+
     // A new process: the game's static state (and Vuforia's) as it was before the first test.
     static List<(FieldInfo field, object value)> statics;
 
