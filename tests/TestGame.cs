@@ -86,5 +86,6 @@ public abstract class TestGame : IDisposable
     public virtual void Dispose()
     {
         Player.Reset();
+        try { Directory.Delete(Application.persistentDataPath, true); } catch (IOException) { }
     }
 }
