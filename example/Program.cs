@@ -138,7 +138,8 @@ public static class GameStart
     static GameObject Find(string name, bool ui)
     {
         return Player.AllObjects().Where(g => g.activeInHierarchy && (g.GetComponentInParent<Canvas>() != null) == ui)
-            .FirstOrDefault(g => Path(g.transform) == name || Path(g.transform).EndsWith("/" + name));
+            .Select(g => (g, path: Path(g.transform)))
+            .FirstOrDefault(p => p.path == name || p.path.EndsWith("/" + name)).g;
     }
 
     static string Path(Transform t)

@@ -54,13 +54,14 @@ public class FarmComputeControl
         {
             yield return null;
             float deltaTime = Time.deltaTime;
-            foreach (PlantControl plant in plants.ToArray())
+            //倒序  计算中可能移除当前项
+            for (int i = plants.Count - 1; i >= 0; i--)
             {
-                ComputePlant(plant, deltaTime);
+                ComputePlant(plants[i], deltaTime);
             }
-            foreach (AnimalControl animal in animals.ToArray())
+            for (int i = animals.Count - 1; i >= 0; i--)
             {
-                ComputeAnimal(animal, deltaTime);
+                ComputeAnimal(animals[i], deltaTime);
             }
         }
     }

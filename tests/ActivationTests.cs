@@ -10,9 +10,6 @@ public class ActivationTests : TestGame
 {
     const string Refused = "Activation refused by the local licence stand-in";
 
-    // The camera outlives the test: its last image goes with it.
-    public override void Dispose() { Vuforia.CameraDevice.Instance.SetCameraImage(0, 0, null); base.Dispose(); }
-
     // The `frame` command for a camera image holding a QR code of text, or none when text is null.
     static string Frame(string text)
     {

@@ -40,7 +40,7 @@ public class DataTests : TestGame
     public void PlotSaveStringsReadBackGrownOnOrWithered()
     {
         var land = new GameObject("Land4").AddComponent<FarmLand>();
-        PlayerPrefs.SetString("Land4", "wheat_" + DateTime.Now.AddSeconds(-20).ToString("yyyy.MM.dd.HH.mm.ss"));
+        PlayerPrefs.SetString("Land4", "wheat_" + Saved(20));
         var grown = FarmStoreInfo.GetLandStoreInfo(land);
         Assert.Equal("wheat", grown.plantItem.itemName);
         Assert.Equal(PlantState.eSmall, grown.state);
@@ -53,7 +53,7 @@ public class DataTests : TestGame
     [Fact]
     public void AnimalSaveStringsReadBackWithTheTimeSince()
     {
-        string saved = DateTime.Now.AddSeconds(-60).ToString("yyyy.MM.dd.HH.mm.ss");
+        string saved = Saved(60);
         PlayerPrefs.SetString("GroundInfo", "cow_100_30_" + saved + ",chicken_50_0_" + saved);
         var animals = FarmStoreInfo.GetAnimalInfo();
         Assert.Equal(new[] { "cow", "chicken" }, animals.Select(a => a.animalItem.itemName));

@@ -15,7 +15,6 @@ public class FarmTests : TestGame
     }
 
     static FarmLand Land(int i) => Active("Land" + i).GetComponent<FarmLand>();
-    static string Saved(int seconds) => DateTime.Now.AddSeconds(-seconds).ToString("yyyy.MM.dd.HH.mm.ss");
 
     [Fact]
     public void FoundOpensTheBoxOnceAndRaisesTheFarm()

@@ -19,7 +19,6 @@ public class PastureTests : TestGame
     static GroundControl Ground => Active("Ground").GetComponent<GroundControl>();
     static AnimalControl Animal(string name) => Ground.allAnimals.First(a => a.name == name);
     static string Text(string name) => Active(name).GetComponent<Text>().text;
-    static string Saved(int seconds) => DateTime.Now.AddSeconds(-seconds).ToString("yyyy.MM.dd.HH.mm.ss");
 
     [Fact]
     public void FoundShowsTheGiftBoxWhoseTapStartsThePasture()

@@ -18,6 +18,7 @@ public abstract class TestGame : IDisposable
         Environment.SetEnvironmentVariable("FARM_DATA_DIR", Path.Combine(Path.GetTempPath(), "farmtest-" + Guid.NewGuid().ToString("N")));
         Player.Reset();
         ResetStatics();
+        Vuforia.CameraDevice.Instance.Deinit();
         Logged = new List<string>();
         Player.Log = line => Logged.Add(line);
     }
@@ -28,15 +29,14 @@ public abstract class TestGame : IDisposable
     [ModuleInitializer]
     internal static void ServeLicence() => Environment.SetEnvironmentVariable("FARM_SERVER_URL", LicenceServer.Start(0));
 
-    // A new process: the game's static state (and Vuforia's) as it was before the first test.
+    // A new process: the game's static state as it was before the first test.
     static List<(FieldInfo field, object value)> statics;
 
     static void ResetStatics()
     {
         if (statics == null)
         {
-            var vuforia = typeof(Vuforia.CameraDevice).Assembly.GetTypes().Where(t => t.Namespace == "Vuforia");
-            var types = typeof(FarmInfo).Assembly.GetTypes().Concat(vuforia).Where(t => !t.ContainsGenericParameters).ToList();
+            var types = typeof(FarmInfo).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
             types.AddRange(types.Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>)).Select(t => t.BaseType).ToList());
             types.ForEach(t => RuntimeHelpers.RunClassConstructor(t.TypeHandle));
             statics = types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -52,6 +52,9 @@ public abstract class TestGame : IDisposable
         if (value is IList l && !value.GetType().IsArray) { var c = (IList)Activator.CreateInstance(value.GetType()); foreach (var e in l) c.Add(e); return c; }
         return value;
     }
+
+    // A save time, seconds ago, as FarmStoreInfo writes it.
+    protected static string Saved(int seconds) => DateTime.Now.AddSeconds(-seconds).ToString("yyyy.MM.dd.HH.mm.ss");
 
     // The game as a person starts it, run until the main menu shows.
     protected void StartGame()

@@ -61,6 +61,7 @@ namespace UnityEngine
             GUI.labels.Clear();
             Resources.cache.Clear();
             AudioSource.played.Clear();
+            Physics.Reset();
             PlayerPrefs.Unload();
         }
 
