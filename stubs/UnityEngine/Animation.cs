@@ -8,44 +8,37 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string state;
-        internal float time;
         public bool IsName(string name) => name == state || name == "Base Layer." + state;
-        // Each state lasts one second.
-        public float normalizedTime => time;
     }
 
     public class Animator : Behaviour
     {
         // "b:OnState|OffState;...": the state is the OnState of the first mapping whose bool b is on, else the
-        // state Play chose last, else the first mapping's OffState.
+        // first mapping's OffState.
         public string states = "";
-        public float speed { get; set; } = 1f;
-        public readonly List<string> firedTriggers = new List<string>();
-        [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        [NonSerialized] string played, lastState;
-        [NonSerialized] double since;
+        [NonSerialized] string parsed;
+        [NonSerialized] readonly List<(string flag, string on, string off)> mapping = new List<(string, string, string)>();
+        [NonSerialized] readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
 
-        public void SetTrigger(string name) { parameters[name] = true; firedTriggers.Add(name); }
+        public void SetTrigger(string name) => parameters[name] = true;
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public void Play(string stateName) => played = stateName;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out var b) && b;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            string s = null, off = null;
-            foreach (var m in states.Split(';'))
+            if (parsed != states)
             {
-                int c = m.IndexOf(':'), bar = m.IndexOf('|');
-                if (c < 0) continue;
-                string on = bar > c ? m.Substring(c + 1, bar - c - 1) : m.Substring(c + 1);
-                off = off ?? (bar > c ? m.Substring(bar + 1) : "");
-                if (s == null && GetBool(m.Substring(0, c).Trim())) s = on;
+                parsed = states;
+                mapping.Clear();
+                foreach (var m in states.Split(';'))
+                {
+                    int c = m.IndexOf(':'), bar = m.IndexOf('|');
+                    if (c >= 0) mapping.Add((m.Substring(0, c).Trim(), bar > c ? m.Substring(c + 1, bar - c - 1) : m.Substring(c + 1), bar > c ? m.Substring(bar + 1) : ""));
+                }
             }
-            s = s ?? played ?? off ?? "";
-            if (s != lastState) { lastState = s; since = Engine.now; }
-            return new AnimatorStateInfo { state = s, time = (float)(Engine.now - since) * speed };
+            foreach (var m in mapping)
+                if (GetBool(m.flag)) return new AnimatorStateInfo { state = m.on };
+            return new AnimatorStateInfo { state = mapping.Count > 0 ? mapping[0].off : "" };
         }
     }
 

@@ -49,7 +49,7 @@ namespace UnityEngine
         internal override bool EnabledFlag => enabledFlag;
     }
 
-    // A script: the engine calls Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy,
+    // A script: the engine calls Awake, OnEnable, Start, Update, OnGUI, OnDisable, OnDestroy,
     // OnApplicationPause/Quit, OnTrigger*, OnCollision* by name, private ones too.
     public class MonoBehaviour : Behaviour
     {
@@ -87,7 +87,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {

@@ -11,7 +11,7 @@ namespace UnityEngine
     internal sealed class Messages
     {
         internal sealed class Msg { public MethodInfo m; public int n; }
-        public Msg Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnGUI, OnApplicationPause, OnApplicationQuit,
+        public Msg Awake, OnEnable, Start, Update, OnDisable, OnDestroy, OnGUI, OnApplicationPause, OnApplicationQuit,
             OnTriggerEnter, OnTriggerStay, OnTriggerExit, OnCollisionEnter, OnCollisionStay, OnCollisionExit;
         static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
 

@@ -1,5 +1,5 @@
-// The engine's frame (no Unity API): a fixed step of game time; FixedUpdate and physics; Start, Update,
-// coroutines, Invoke and Player.OnTick; LateUpdate; OnGUI; end-of-frame coroutines; destruction and scene
+// The engine's frame (no Unity API): a fixed step of game time; physics; Start, Update,
+// coroutines, Invoke and Player.OnTick; OnGUI; end-of-frame coroutines; destruction and scene
 // loads; in Unity's order. Also coroutines, Invoke, scenes, pause, quit and reset.
 using System;
 using System.Collections;
@@ -10,19 +10,18 @@ namespace UnityEngine
     internal sealed class SceneData
     {
         public string name;
-        public int buildIndex;
-        public SceneData(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+        public SceneData(string name) { this.name = name; }
     }
 
     internal static partial class Engine
     {
-        internal static float step = 1f / 30, timeScale = 1f, deltaTime = 1f / 30;
+        internal static float step = 1f / 30, deltaTime = 1f / 30;
         internal static double now;
         internal static int frame;
         internal static bool paused, quit, quitRequested;
 
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        enum Phase { Fixed, Update, EndOfFrame }
+        enum Phase { Update, EndOfFrame }
 
         // Runs at once to its first yield; refused on an inactive object, as in Unity.
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
@@ -77,7 +76,6 @@ namespace UnityEngine
         static bool Ready(Coroutine co, Phase phase)
         {
             if (co.wait is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
-            if (co.wait is WaitForFixedUpdate) return phase == Phase.Fixed && frame > co.waitFrame;
             if (phase != Phase.Update || frame <= co.waitFrame) return false;
             if (co.wait is WaitForSeconds) return now >= co.until - 1e-6;
             if (co.wait is AsyncOperation op) return op.isDone;
@@ -117,8 +115,7 @@ namespace UnityEngine
         }
 
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        internal static readonly List<string> buildOrder = new List<string>();
-        internal static SceneData activeScene = new SceneData("Untitled", -1), ddolScene = new SceneData("DontDestroyOnLoad", -1), creationScene;
+        internal static SceneData activeScene = new SceneData("Untitled"), ddolScene = new SceneData("DontDestroyOnLoad"), creationScene;
         static readonly List<(string name, AsyncOperation op)> sceneRequests = new List<(string, AsyncOperation)>();
 
         // A load asked in a frame happens at its end; an asynchronous one first climbs to 0.9 over three frames
@@ -155,7 +152,7 @@ namespace UnityEngine
             if (!builders.TryGetValue(name, out var build)) { RequestScene(name, false); return; }
             foreach (var g in objects.ToArray())
                 if (!g.destroyed && g.tr.parentT == null && g.sceneData != ddolScene) DestroyNow(g);
-            activeScene = new SceneData(name, buildOrder.IndexOf(name));
+            activeScene = new SceneData(name);
             creationScene = activeScene;
             Suspend();
             try { build(); }
@@ -167,21 +164,17 @@ namespace UnityEngine
         {
             if (quit || paused) return;
             frame++;
-            deltaTime = step * timeScale;
+            deltaTime = step;
             now += deltaTime;
             WWW.ResolvePending();
             Input.NextFrame();
-            StartPass();
-            ForEach(m => m.FixedUpdate);
             Physics.Simulate(deltaTime);
-            RunCoroutines(Phase.Fixed);
             StartPass();
             ForEach(m => m.Update);
             RunCoroutines(Phase.Update);
             RunInvokes();
             Player.Tick();
             StartPass();
-            ForEach(m => m.LateUpdate);
             GUI.labels.Clear();
             ForEach(m => m.OnGUI);
             RunCoroutines(Phase.EndOfFrame);
@@ -233,13 +226,12 @@ namespace UnityEngine
         {
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) { c.destroyed = true; c.live = false; } }
             objects.Clear(); behaviours.Clear(); cameras.Clear(); colliders.Clear(); bodies.Clear();
-            pending.Clear(); toDestroy.Clear(); coroutines.Clear(); invokes.Clear(); builders.Clear(); buildOrder.Clear(); sceneRequests.Clear();
+            pending.Clear(); toDestroy.Clear(); coroutines.Clear(); invokes.Clear(); builders.Clear(); sceneRequests.Clear();
             suspended = 0;
-            activeScene = new SceneData("Untitled", -1);
-            ddolScene = new SceneData("DontDestroyOnLoad", -1);
+            activeScene = new SceneData("Untitled");
+            ddolScene = new SceneData("DontDestroyOnLoad");
             now = 0;
             frame = 0;
-            timeScale = 1f;
             paused = quit = quitRequested = false;
         }
     }

@@ -17,18 +17,11 @@ namespace UnityEngine
         public static event Action OnTick;
         internal static void Tick() { if (OnTick != null) Engine.Guard(OnTick); }
 
-        // Seconds of game time a frame.
-        public static float Step { get => Engine.step; set => Engine.step = value; }
-        // Screen.width and Screen.height (1080x1920, a phone held upright, by default).
-        public static void SetScreen(int width, int height) { Screen.w = width; Screen.h = height; }
-        // The folder Resources.Load reads: "Resources" beside the program by default.
-        public static string ResourcesPath { get => Resources.root; set { Resources.root = value; Resources.cache.Clear(); } }
         public static void Seed(int seed) => Random.InitState(seed);
 
-        // SceneManager.LoadScene(name) runs the builder to make the scene's objects; build indexes follow registration.
+        // SceneManager.LoadScene(name) runs the builder to make the scene's objects.
         public static void RegisterScene(string name, Action build)
         {
-            if (!Engine.builders.ContainsKey(name)) Engine.buildOrder.Add(name);
             Engine.builders[name] = build;
         }
         // Builds that scene now and makes it the active one.

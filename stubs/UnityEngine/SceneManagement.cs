@@ -6,7 +6,6 @@ namespace UnityEngine.SceneManagement
     {
         internal SceneData data;
         public string name => data.name;
-        public int buildIndex => data.buildIndex;
     }
 
     public static class SceneManager

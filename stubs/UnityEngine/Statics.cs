@@ -13,7 +13,6 @@ namespace UnityEngine
         static void Write(string line) { lock (gate) Player.Log?.Invoke(line); }
         static string Text(object m) => m == null ? "Null" : m.ToString();
         public static void Log(object message) => Write(Text(message));
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Write("[warn] " + Text(message));
         public static void LogError(object message) => Write("[error] " + Text(message));
         // "[error] Type: message" and the top frames of the script's stack.
@@ -32,8 +31,6 @@ namespace UnityEngine
     {
         public static float deltaTime => Engine.deltaTime;
         public static float time => (float)Engine.now;
-        public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = Math.Max(0f, value); }
-        public static int frameCount => Engine.frame;
     }
 
     public static class Screen
@@ -107,10 +104,8 @@ namespace UnityEngine
         internal static void Unload() => data = null;
         static void Set(string key, object v) { D[key] = v; Save(); }
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => D.ContainsKey(key);
         public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
