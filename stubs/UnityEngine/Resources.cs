@@ -1,4 +1,4 @@
-// Stands in for Unity's Resources: assets read from the Resources folder beside the program (Player.ResourcesPath),
+// Stands in for Unity's Resources: assets read from the Resources folder beside the program,
 // a path naming a file without its extension. A .prefab file gives a GameObject (see PrefabFile); .txt, .xml and
 // .json a TextAsset; any other file is a placeholder giving a blank Sprite, Texture2D (sized from a PNG header),
 // Material or AudioClip (timed from a WAV header) named after the file. No file, null.
@@ -16,6 +16,8 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
+            string key = type.Name + "|" + path;
+            if (cache.TryGetValue(key, out var o) && o) return o;
             string dir = Path.Combine(root, Path.GetDirectoryName(path) ?? ""), name = Path.GetFileName(path);
             if (!Directory.Exists(dir)) return null;
             bool wantsPrefab = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
@@ -24,8 +26,6 @@ namespace UnityEngine
                 string ext = Path.GetExtension(file).ToLowerInvariant();
                 bool prefab = ext == ".prefab", text = ext == ".txt" || ext == ".xml" || ext == ".json";
                 if (prefab != wantsPrefab || text != (type == typeof(TextAsset))) continue;
-                string key = type.Name + "|" + file;
-                if (cache.TryGetValue(key, out var o) && o) return o;
                 return cache[key] = Make(file, path, name, type);
             }
             return null;
