@@ -23,17 +23,18 @@ namespace UnityEngine.EventSystems
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (var g in go.GetComponents<Graphic>())
-                    if (g.enabled && g.raycastTarget && g.Covers(p) && BlocksRaycasts(go.transform)) return true;
+                    if (g.enabled && g.raycastTarget && g.Covers(p) && AllGroups(go.transform, c => c.blocksRaycasts)) return true;
             }
             return false;
         }
 
-        static bool BlocksRaycasts(Transform t)
+        // Whether every CanvasGroup from t up allows it.
+        internal static bool AllGroups(Transform t, System.Func<CanvasGroup, bool> allows)
         {
             for (; t != null; t = t.parent)
             {
                 var g = t.GetComponent<CanvasGroup>();
-                if (g != null && !g.blocksRaycasts) return false;
+                if (g != null && !allows(g)) return false;
             }
             return true;
         }

@@ -9,16 +9,7 @@ namespace UnityEngine.UI
     {
         public bool interactable { get; set; } = true;
 
-        internal bool IsInteractable()
-        {
-            if (!interactable) return false;
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g != null && !g.interactable) return false;
-            }
-            return true;
-        }
+        internal bool IsInteractable() => interactable && EventSystem.AllGroups(transform, g => g.interactable);
 
         // A selectable takes the press and release itself, so they do not reach handlers above it.
         public virtual void OnPointerDown(PointerEventData eventData) { }
