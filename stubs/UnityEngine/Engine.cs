@@ -76,13 +76,12 @@ namespace UnityEngine
             objects.Remove(g);
             objects.Add(g);
         }
-        // The objects and components of the type on active objects.
-        internal static List<Object> FindAll(Type type)
+        // The first component of the type on an active object.
+        internal static Object FindFirst(Type type)
         {
-            var l = new List<Object>();
             foreach (var g in LiveObjects())
-                if (g.activeInHierarchy) l.AddRange(g.comps.FindAll(type.IsInstanceOfType));
-            return l;
+                if (g.activeInHierarchy) { var c = g.comps.Find(type.IsInstanceOfType); if (c != null) return c; }
+            return null;
         }
 
         // While suspended (a scene or a copy being built), objects wake only once the build ends.

@@ -27,7 +27,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
         // The first of the type on an active object of the loaded scenes.
-        public static Object FindObjectOfType(Type type) => Engine.FindAll(type).Find(o => true);
+        public static Object FindObjectOfType(Type type) => Engine.FindFirst(type);
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         internal virtual Object Clone() { var c = (Object)MemberwiseClone(); c.destroyed = false; return c; }
     }
