@@ -463,6 +463,7 @@ public class NewFarmSceneControl : MonoBehaviour
         else
         {
             //切换前台
+            computeControl.StartComputeAll();
         }
     }
     #endregion

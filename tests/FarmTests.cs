@@ -141,11 +141,13 @@ public class FarmTests : TestGame
     }
 
     [Fact]
-    public void PauseStopsGrowthAndQuitSavesThePlots()
+    public void PauseStopsGrowthResumeRestartsItAndQuitSavesThePlots()
     {
         EnterFarm();
-        Do("tap Land3", "click PlantItems/wheat", "pause", "resume", "wait 35");
+        Do("tap Land3", "click PlantItems/wheat", "pause", "wait 35");
         Assert.Equal(PlantState.eSeed, Land(3).containedPlant.CurState);
+        Do("resume", "wait 35");
+        Assert.Equal(PlantState.eBig, Land(3).containedPlant.CurState);
         PlayerPrefs.DeleteKey("Land3");
         Do("quit");
         Assert.StartsWith("wheat_", PlayerPrefs.GetString("Land3"));

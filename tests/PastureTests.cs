@@ -125,14 +125,14 @@ public class PastureTests : TestGame
     }
 
     [Fact]
-    public void PauseSavesAndStopsGrowthAndQuitSaves()
+    public void PauseSavesResumeGrowsOnAndQuitSaves()
     {
         EnterPasture("cow");
         var cow = Animal("cow").animalGrowInfo;
         Do("wait 10", "pause");
         Assert.InRange(FarmStoreInfo.GetAnimalInfo()[0].growTime, 9, 12);
         Do("resume", "wait 5");
-        Assert.InRange(cow.growTime, 9, 11);
+        Assert.InRange(cow.growTime, 14, 16);
         cow.hungerProgress = 42;
         Do("quit");
         Assert.Equal(42, FarmStoreInfo.GetAnimalInfo()[0].hungerProgress, 0);
