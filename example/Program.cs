@@ -1,6 +1,6 @@
 // The start: does the Unity player's part. It builds the StartUp scene, registers the builders of the
-// other scenes (each with just the objects the game finds by name), runs frames, and turns lines typed
-// on stdin into the phone's input.
+// other scenes (each with just the objects the game finds by name), runs frames kept to the clock as the
+// Unity player runs them, and turns lines typed on stdin into the phone's input.
 using System;
 using System.IO;
 using System.Linq;
@@ -210,6 +210,7 @@ public static class Program
 {
     public static void Main()
     {
+        Player.RealTime = true;
         GameStart.Boot();
         Player.Frame();
         string line;

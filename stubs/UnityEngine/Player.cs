@@ -28,9 +28,19 @@ namespace UnityEngine
         public static void Boot(string firstScene) => Engine.LoadScene(firstScene);
 
         public static void Frame() => Engine.Frame();
+        // With RealTime (the start's own run) each frame of Run waits until its time has come on the clock, as the
+        // Unity player runs them; the tests leave it off and run frames unpaced.
+        public static bool RealTime;
         public static void Run(float seconds)
         {
-            for (int n = (int)Math.Ceiling(seconds / Engine.step - 1e-4); n > 0; n--) Engine.Frame();
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            int n = (int)Math.Ceiling(seconds / Engine.step - 1e-4);
+            for (int i = 1; i <= n; i++)
+            {
+                var due = TimeSpan.FromSeconds(i * Engine.step) - clock.Elapsed;
+                if (RealTime && due > TimeSpan.Zero) System.Threading.Thread.Sleep(due);
+                Engine.Frame();
+            }
         }
 
         // Input for the next frame, for that one frame: a touch (and mouse button 0) at the point, a key, a mouse button.
