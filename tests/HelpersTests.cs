@@ -124,12 +124,12 @@ public class DataToolsTests : HelperTest
         Assert.Equal("a2", ran);
 
         var creator = new ItemCreator();
-        creator.AddPool(new GameObject("tree"));
-        var first = creator.SpawnByName("tree");
-        Assert.True(first.gameObject.activeSelf && creator.SpawnByName("bush") == null);
-        creator.DeSpawn("tree", first);
+        creator.PreLoadAllPrefabs(() => ran = "loaded");
+        var first = creator.SpawnByName("tree0");
+        Assert.True(ran == "loaded" && first.gameObject.activeSelf && creator.SpawnByName("tree1") != null && creator.SpawnByName("bush") == null);
+        creator.DeSpawn("tree0", first);
         Assert.True(!first.gameObject.activeSelf && first.parent.name == "PoolRoot");
-        Assert.Same(first, creator.SpawnByName("tree"));
+        Assert.Same(first, creator.SpawnByName("tree0"));
     }
 }
 
