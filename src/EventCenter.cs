@@ -73,7 +73,6 @@ public static class EventCenter
     public static void RemoveListener(EGameEvent eventType, Action handler) { Remove(eventType, handler); }
     public static void RemoveListener<T>(EGameEvent eventType, Action<T> handler) { Remove(eventType, handler); }
     public static void RemoveListener<T, U>(EGameEvent eventType, Action<T, U> handler) { Remove(eventType, handler); }
-    public static void RemoveListener<T, U, V>(EGameEvent eventType, Action<T, U, V> handler) { Remove(eventType, handler); }
 
     public static void Broadcast(EGameEvent eventType)
     {
