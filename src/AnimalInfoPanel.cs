@@ -44,6 +44,8 @@ public class AnimalInfoPanel : MonoBehaviour
     {
         feedButton.onClick.RemoveListener(ClickFeedAnimal);
         freeButton.onClick.RemoveListener(ClickFreeAnimal);
+
+        EventCenter.RemoveListener(EGameEvent.Event_FarmFeedOver, UpdateFoodNum);
     }
 
 	void Start () {

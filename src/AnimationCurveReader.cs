@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using System.Globalization;
 
 public static class AnimationCurveReader
 {
@@ -37,7 +38,7 @@ public static class AnimationCurveReader
             {
                 string[] kframe = key.Attribute("Info").Value.Split('_');
 
-                Keyframe kf = new Keyframe(float.Parse(kframe[0]), float.Parse(kframe[1]), float.Parse(kframe[2]), float.Parse(kframe[3]));
+                Keyframe kf = new Keyframe(float.Parse(kframe[0], CultureInfo.InvariantCulture), float.Parse(kframe[1], CultureInfo.InvariantCulture), float.Parse(kframe[2], CultureInfo.InvariantCulture), float.Parse(kframe[3], CultureInfo.InvariantCulture));
                 frames.Add(kf);
             }
 

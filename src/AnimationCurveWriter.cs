@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml.Linq;
 using System.IO;
+using System.Globalization;
 
 public class AnimationCurveWriter : MonoBehaviour
 {
@@ -62,7 +63,7 @@ public class AnimationCurveWriter : MonoBehaviour
 
         foreach (var key in curve.keys)
         {
-            string keyframe = key.time.ToString() + "_" + key.value.ToString() + "_" + key.inTangent.ToString() + "_" + key.outTangent.ToString();
+            string keyframe = key.time.ToString(CultureInfo.InvariantCulture) + "_" + key.value.ToString(CultureInfo.InvariantCulture) + "_" + key.inTangent.ToString(CultureInfo.InvariantCulture) + "_" + key.outTangent.ToString(CultureInfo.InvariantCulture);
 
             XElement eleKey = new XElement("Key");
             XAttribute attrInfo = new XAttribute("Info", keyframe);

@@ -31,6 +31,7 @@ public class CameraRotate : MonoBehaviour
     {
         transform.position = initPos;
         transform.rotation = Quaternion.Euler(initRot);
+        StopAllCoroutines();
         StartCoroutine(MovePath(true));
     }
     IEnumerator MovePath(bool loop)

@@ -21,11 +21,11 @@ public class CanvasResolutionFit : MonoBehaviour
         Vector2 referenceRes = canvasScaler.referenceResolution;
         if (screenHeight / screenWidth >= referenceRes.y / referenceRes.x)
         {
-            canvasScaler.matchWidthOrHeight = 1f;
+            canvasScaler.matchWidthOrHeight = 0f;
         }
         else
         {
-            canvasScaler.matchWidthOrHeight = 0f;
+            canvasScaler.matchWidthOrHeight = 1f;
         }
     }
 }

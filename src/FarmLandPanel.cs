@@ -36,6 +36,15 @@ public class FarmLandPanel : MonoBehaviour
     {
         AddEvents();
     }
+
+    void OnDisable()
+    {
+        EventCenter.RemoveListener<FarmLand>(EGameEvent.Event_FarmGetCurFarmLand, HandleSelectLand);
+        EventCenter.RemoveListener<FarmLand>(EGameEvent.Event_FarmGetCurPlant, HandleSelectPlant);
+        EventCenter.RemoveListener(EGameEvent.Event_FarmCancalSelect, HandleNoThingSelect);
+        EventCenter.RemoveListener<PlantControl, int>(EGameEvent.Event_FarmGainAddFood, ShowGainFood);
+        EventCenter.RemoveListener<PlantControl>(EGameEvent.Event_FarmShowShovel, ShowShovel);
+    }
     
     // Use this for initialization
 	void Start () 

@@ -23,6 +23,11 @@ public class FarmNormalPanel : MonoBehaviour
         EventCenter.AddListener(EGameEvent.Event_FarmEnterScene, ShowButton);
     }
 
+    void OnDisable()
+    {
+        EventCenter.RemoveListener(EGameEvent.Event_FarmEnterScene, ShowButton);
+    }
+
     // Use this for initialization
 	void Start () 
     {

@@ -32,6 +32,12 @@ public class FarmPasturePanel : MonoBehaviour
     {
 
     }
+
+    void OnDestroy()
+    {
+        EventCenter.RemoveListener(EGameEvent.Event_FarmGetGround, ShowAnimals);
+        EventCenter.RemoveListener<AnimalControl>(EGameEvent.Event_FarmGetCurAnimal, ShowAnimalInfo);
+    }
 	
 	// Update is called once per frame
 	void Update () 

@@ -262,6 +262,7 @@ public class FarmSceneControl : MonoBehaviour {
 	{
 		landObj.SetActive(true);
 		pastureObj.SetActive(true);
+		if(fishObj!=null) fishObj.SetActive(false);
 
 		landObj.transform.localPosition = new Vector3(-50,0,0);
 		landObj.transform.localRotation = Quaternion.identity;
@@ -279,6 +280,7 @@ public class FarmSceneControl : MonoBehaviour {
 
 		landObj.SetActive(false);
 		pastureObj.SetActive(false);
+		if(fishObj!=null) fishObj.SetActive(false);
 	}
 	void SetPastureObjsInPastureState()
 	{
@@ -287,6 +289,7 @@ public class FarmSceneControl : MonoBehaviour {
 
 		landObj.SetActive(false);
 		pastureObj.SetActive(false);
+		if(fishObj!=null) fishObj.SetActive(false);
 	}
 	void SetFishObjsInFishState()
 	{
@@ -375,7 +378,7 @@ public class FarmSceneControl : MonoBehaviour {
             {
                 if (useEasyTouch)
                 {
-                    HedgehogTeam.EasyTouch.EasyTouch.RemoveCamera(ARCamera);
+                    HedgehogTeam.EasyTouch.EasyTouch.AddCamera(ARCamera);
                 }
 
                 uiControl.EnterARLand();
@@ -420,7 +423,7 @@ public class FarmSceneControl : MonoBehaviour {
             {
                 if (useEasyTouch)
                 {
-                    HedgehogTeam.EasyTouch.EasyTouch.RemoveCamera(ARCamera);
+                    HedgehogTeam.EasyTouch.EasyTouch.AddCamera(ARCamera);
                 }
 
                 uiControl.EnterARPasture();
@@ -468,7 +471,7 @@ public class FarmSceneControl : MonoBehaviour {
             {
                 if (useEasyTouch)
                 {
-                    HedgehogTeam.EasyTouch.EasyTouch.RemoveCamera(ARCamera);
+                    HedgehogTeam.EasyTouch.EasyTouch.AddCamera(ARCamera);
                 }
 
                 uiControl.EnterARFish();

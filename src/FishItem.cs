@@ -223,6 +223,7 @@ public class FishItem : MonoBehaviour {
         yield return new WaitForSeconds(sleepTime);
 
         if (NewFarmSceneControl.Instance.fishControl.gameObject != null){
+            this.sleepTime = 0;
             this.transform.localPosition = initPos;
             this.transform.localRotation = Quaternion.Euler(initRot);
             this.gameObject.SetActive(true);

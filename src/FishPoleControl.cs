@@ -39,6 +39,9 @@ public class FishPoleControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+        lastCameraPosition = curCameraPosition;
+        curCameraPosition = NewFarmSceneControl.Instance.ARCamera.transform.position;
+        curDistance = curCameraPosition.y;
         distanceText.text = curDistance.ToString(); 
 
         if (!isOnCamera){

@@ -71,7 +71,7 @@ public class FishPondControl : MonoBehaviour {
         }
 
         if (realFishObj.activeSelf) {
-            if (realFishObj.transform.position.y >= 0) {
+            if (realFishObj.transform.position.y >= 0 && !IsInvoking("HideRealFish")) {
                 WaveTexture.Instance.alwaysAddWave = false;
                 poleAnimator.SetTrigger("back");
                 // The 3-second delay lets the "back" animation play before the fish is hidden and

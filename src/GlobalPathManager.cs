@@ -185,7 +185,7 @@ public static class GlobalPathManager
             switch (Application.platform)
             {
                 case RuntimePlatform.Android:
-                    filePathSub = "/Android/";
+                    filePathSub = "/";
                     break;
                 case RuntimePlatform.IPhonePlayer:
                     filePathSub = GlobalPathManager.ASSETS_RESOURCES_SUB_PATH;

@@ -399,6 +399,7 @@ public class NewFarmSceneControl : MonoBehaviour
         SetAllInNormalContainer();
         SceneChangeManager.Instance.LoadScene(Scene.NewFishScene, true, () =>
         {
+            CheckExit();
             CameraDevice.Instance.Start();
             UIManager.Instance.Show<FishPanel>();
             if (!isActive) { UIManager.Instance.ShowScanPanel(); QRCodeScanControl.Init(); }

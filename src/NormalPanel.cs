@@ -52,6 +52,8 @@ public class NormalPanel : UIBasePanel {
 	}
 
 	public override void ShowPanel() {
+		canvasGroup.interactable = true;
+
 		farmButton.gameObject.SetActive(true);
 		farmButton.transform.localScale = Vector3.zero;
 		farmButton.transform.DOScale(0.5f, 1);

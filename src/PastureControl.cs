@@ -86,6 +86,12 @@ public class PastureControl : MonoBehaviour
         EventCenter.AddListener(EGameEvent.Event_FarmFreeCurAnimal, FreeAnimal);
     }
 
+    void OnDestroy()
+    {
+        EventCenter.RemoveListener<AnimalItem>(EGameEvent.Event_FarmCreateAnimal, CreateAnimal);
+        EventCenter.RemoveListener(EGameEvent.Event_FarmFreeCurAnimal, FreeAnimal);
+    }
+
     void Init()
     {
         pastureTran = transform.FindChild("Pasture");

@@ -122,10 +122,9 @@ public class PlantControl : MonoBehaviour
         badTran.gameObject.SetActive(true);
         smallTran.gameObject.SetActive(false);
 
-        EventCenter.Broadcast(EGameEvent.Event_FarmGetGood, plantItem);
-
         if (anim)
         {
+            EventCenter.Broadcast(EGameEvent.Event_FarmGetGood, plantItem);
             foodTran.gameObject.SetActive(true);
             EngineDriver.Instance.StartCoroutine(ToBadAnim());
         }

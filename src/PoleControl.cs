@@ -70,6 +70,7 @@ public class PoleControl : MonoBehaviour {
         ropeStart = poleObj.transform.FindChild("joint1/joint2/joint3/joint4/joint5/joint6/joint7/Rope Start");
 
         hookTran = ropeObj.transform.FindChild("RopeObj/Hook");
+        arCameraTran = NewFarmSceneControl.Instance.arCameraTran;
 
         renderers = new Renderer[3];
         renderers[0] = poleObj.transform.FindChild("yugan").GetComponent<Renderer>();

@@ -83,7 +83,7 @@ public class WaveTexture : MonoBehaviour
     {
         Debug.Log("AddWave");
 
-        Ray ray = new Ray(piao.position + Vector3.up * 2, piao.position - Vector3.up * 3);
+        Ray ray = new Ray(piao.position + Vector3.up * 2, -Vector3.up * 3);
 
         RaycastHit rayhit;
 
@@ -232,7 +232,7 @@ public class WaveTexture : MonoBehaviour
                 collider.GetComponentInParent<Rigidbody>().angularDrag = 1;
             }
 
-            Ray ray = new Ray(collider.transform.position, collider.transform.position + new Vector3(0, -1, 0) * rayLength);
+            Ray ray = new Ray(collider.transform.position, new Vector3(0, -1, 0) * rayLength);
 
             RaycastHit rayhit;
 
@@ -260,7 +260,7 @@ public class WaveTexture : MonoBehaviour
         {
             collider.GetComponentInParent<Rigidbody>().drag = 1;
 
-            Ray ray = new Ray(collider.transform.position, collider.transform.position + new Vector3(0, -1, 0) * rayLength);
+            Ray ray = new Ray(collider.transform.position, new Vector3(0, -1, 0) * rayLength);
 
             RaycastHit rayhit;
 

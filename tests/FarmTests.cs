@@ -88,12 +88,15 @@ public class FarmTests : TestGame
         Activate();
         PlayerPrefs.SetString("Land3", "cabbage_" + Saved(20));
         PlayerPrefs.SetString("Land5", "wheat_1");
+        int harvested = 0;
+        EventCenter.AddListener<PlantItem>(EGameEvent.Event_FarmGetGood, p => harvested++);
         EnterFarm();
         var cabbage = Land(3).containedPlant;
         Assert.Equal(PlantState.eSmall, cabbage.CurState);
         Assert.InRange(cabbage.tGrowInfo.alreadyTime, 30, 45);
         Assert.Equal(PlantState.eBad, Land(5).containedPlant.CurState);
         Assert.True(Land(5).containedPlant.transform.FindChild("Bad").gameObject.activeSelf);
+        Assert.Equal(0, harvested);
     }
 
     [Fact]
@@ -138,6 +141,16 @@ public class FarmTests : TestGame
         Assert.Equal("7", Active("FoodMenu").transform.FindChild("FoodItems/corn/Num").GetComponent<Text>().text);
         Do("click BasketButton");
         Assert.Null(Active("FoodMenu"));
+    }
+
+    // Leaving a lost farm for the pond: back in the overview the farm shows whole.
+    [Fact]
+    public void TheFarmLeftForThePondShowsWholeInTheOverview()
+    {
+        EnterFarm();
+        Do("track FarmTarget lost", "click FishButton", "wait 4", "click BackButton", "wait 4");
+        Assert.NotNull(Active("NormalPanel"));
+        Assert.All(NewFarmSceneControl.Instance.landObj.GetComponentsInChildren<Renderer>(true), r => Assert.True(r.enabled));
     }
 
     [Fact]

@@ -53,6 +53,27 @@ public class FishingTests : TestGame
         Assert.NotNull(Active("NormalPanel"));
     }
 
+    // Near the pond's edge the hook still meets the water going in and out; a fish that bit swims on after its sleep.
+    [Fact]
+    public void TheHookMeetsTheWaterAtTheEdgeAndABittenFishSwimsOnAfterItsSleep()
+    {
+        Player.Seed(6);
+        Activate();
+        EnterOverview();
+        Do("click FishButton", "wait 4", "track FishTarget found", "wait 1", "move RopeObj/Hook 7.9 0.2 0");
+        Assert.Equal(PoleState.eInWater, FarmFishControl.Instance.CurPoleState);
+        Do("move RopeObj/Hook 7.9 1 0");
+        Assert.Equal(PoleState.eOutWater, FarmFishControl.Instance.CurPoleState);
+
+        Do("move Piao 0 0.6 0", "move RopeObj/Hook 0 0.2 0");
+        for (int i = 0; i < 60 && !FarmFishControl.Instance.HasBite; i++) Do("wait 1");
+        var fish = FarmFishControl.Instance.allFishs.First(f => !f.gameObject.activeSelf);
+        for (int i = 0; i < 110 && !fish.gameObject.activeSelf; i++) Do("wait 0.1");
+        var at = fish.transform.position;
+        Do("wait 0.5");
+        Assert.NotEqual(at, fish.transform.position);
+    }
+
     // The draw never gives fish 7 (it has no fish) nor 0; the others keep their odds out of 31.
     [Fact]
     public void DrawSkipsTheMissingFishAndKeepsTheOdds()

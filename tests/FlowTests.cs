@@ -40,6 +40,12 @@ public class FlowTests : TestGame
         var camera = Active("NormalCamera").transform.position;
         Player.Run(3);
         Assert.NotEqual(camera, Active("NormalCamera").transform.position);
+        // Entered again: the path starts over, one camera path at a time.
+        EventCenter.Broadcast(EGameEvent.Event_FarmEnterScene);
+        Player.Run(2.5f);
+        camera = Active("NormalCamera").transform.position;
+        Player.Run(1);
+        Assert.InRange(Vector3.Distance(camera, Active("NormalCamera").transform.position), 19.5f, 20.5f);
     }
 
     [Theory]

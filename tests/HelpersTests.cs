@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
@@ -76,14 +77,19 @@ public class DataToolsTests : HelperTest
         string curves = Application.dataPath + "/Common/AnimationCurveInfos.xml", trees = Application.dataPath + "/Resources/TreeInfo.xml";
         var writer = Add<AnimationCurveWriter>("Tools", "", typeof(CreateSimpleXMLTreeInfo));
         writer.curve1 = Line();
-        writer.curve2 = new AnimationCurve(new Keyframe(0, 2, 0, 0));
+        writer.curve2 = new AnimationCurve(new Keyframe(0, 2.5f, 0, 0));
         Player.Frame();
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         foreach (int b in new[] { 0, 1, 0 }) { Player.Mouse(b); Player.Frame(); }
+        AnimationCurveReader.Load("Common", "AnimationCurveInfos");
+        CultureInfo.CurrentCulture = culture;
+        Assert.Equal(0.5f, AnimationCurveReader.GetCurveByName("curve1").keys[1].time);
         Player.Key(KeyCode.Q);
         Player.Frame();
         Assert.Equal("Store Success,Store Success,Update Info,Store Success,Save", Log);
         string Xml(string file) => string.Join(" ", XDocument.Load(file).Root.Elements().Select(e => e.Name + ":" + string.Join(",", (e.Element("Key") ?? e).Attributes().Select(a => a.Value))));
-        Assert.Equal("curve2:0_2_0_0 curve1:0_0_1_1", Xml(curves));
+        Assert.Equal("curve2:0_2.5_0_0 curve1:0_0_1_1", Xml(curves));
         Assert.Equal("Tree:100,Tree0,60,0.1_0.5_1.0 Tree:101,Tree1,60,0.1_0.5_1.0", Xml(trees));
 
         Logged.Clear();
@@ -99,7 +105,7 @@ public class DataToolsTests : HelperTest
     {
         Assert.Equal("a", ((ArrayList)new Hashtable { { "list", new ArrayList { "a", 2 } } }.toJson().hashtableFromJson()["list"])[0]);
         Assert.Equal(2, "[1,{}]".arrayListFromJson().Count);
-        Assert.Equal("jar:file:///" + Application.dataPath + "!/assets/Android/Android/a.png", GlobalPathManager.GetAssetPathWWW("a.png"));
+        Assert.Equal("jar:file:///" + Application.dataPath + "!/assets/Android/a.png", GlobalPathManager.GetAssetPathWWW("a.png"));
         Assert.Null(FarmUtil.GetPlayerPrefByKey("IsActive"));
         PlayerPrefs.SetString("IsActive", "Yes");
         Assert.Equal("Yes", FarmUtil.GetPlayerPrefByKey("IsActive"));
@@ -192,7 +198,7 @@ public class SceneHelpersTests : HelperTest
             fit.referenceResolution = new Vector2(Screen.width, Screen.height * height);
             return fit.gameObject.AddComponent<CanvasResolutionFit>().GetComponent<CanvasScaler>().matchWidthOrHeight;
         }
-        Assert.True(Fit(0.9f) == 1 && Fit(1.1f) == 0);
+        Assert.True(Fit(0.9f) == 0 && Fit(1.1f) == 1);
     }
 
     [Fact]
@@ -228,7 +234,7 @@ public class SceneHelpersTests : HelperTest
         var hand = Add<HandAnim>("Hand", "Hand1 Hand2").transform;
         var shovel = Add<ShovelAnim>("Shovel", "Shovel1 Shovel2").transform;
         Player.Frame();
-        Assert.Equal("(0.0, 0.0, 0.0) (1.0, 0.0, 0.0) (2.0, 0.0, 0.0) (2.0, 0.0, 0.0)", string.Join(" ", Enumerable.Range(0, 4).Select(rope.GetComponent<LineRenderer>().GetPosition)));
+        Assert.Equal("(0.0, 0.0, 0.0) (0.5, 0.0, 0.0) (1.5, 0.0, 0.0) (2.0, 0.0, 0.0)", string.Join(" ", Enumerable.Range(0, 4).Select(rope.GetComponent<LineRenderer>().GetPosition)));
         waves.AddWave(Vector3.zero);
         Player.Run(0.25f);
         Assert.True(hand.GetChild(1).gameObject.activeSelf && !shovel.GetChild(0).gameObject.activeSelf);
@@ -237,5 +243,22 @@ public class SceneHelpersTests : HelperTest
         Assert.Equal("water" + (int)(20 * Time.time) % 30, Mat(water).mainTexture.name);
         Assert.Contains(((Texture2D)Mat(waves).GetTexture("_WaveTex")).GetPixels(), c => c.r != 0);
         Assert.True(hand == null && shovel == null);
+    }
+
+    // The float's ripple: the ray goes straight down from above it, wherever it floats.
+    [Fact]
+    public void WavesRippleUnderTheFloatAwayFromTheMiddle()
+    {
+        var waves = Add<WaveTexture>("Surface", "HookCollider", typeof(MeshRenderer), typeof(BoxCollider));
+        waves.gameObject.layer = 4;
+        waves.transform.rotation = Quaternion.Euler(90, 0, 0);
+        waves.transform.localScale = new Vector3(16, 16, 1);
+        waves.GetComponent<BoxCollider>().size = new Vector3(1, 1, 0.2f);
+        var piao = new GameObject("Piao").transform;
+        piao.position = new Vector3(4, 0.6f, 0);
+        Player.Frame();
+        waves.AddWave(piao);
+        Player.Run(0.1f);
+        Assert.Contains(((Texture2D)Mat(waves).GetTexture("_WaveTex")).GetPixels(), c => c.r != 0);
     }
 }

@@ -86,6 +86,14 @@ public class PastureTests : TestGame
         Do("click FeedButton");
         Assert.Equal(before, pig.hungerProgress, 1);
         Assert.Equal(0, FarmStoreInfo.GetFoodStoreNum("corn"));
+
+        // The info of an earlier visit, shown then hidden, does not hear the feeding of the next.
+        PlayerPrefs.SetString("corn", "1");
+        Do("tap pig", "wait 1", "click BackButton", "wait 4", "click PastureButton", "wait 4", "track PastureTarget found", "wait 1", "tap pig", "wait 1");
+        int logged = Logged.Count;
+        Do("click FeedButton");
+        Assert.Equal("0", Text("FoodNum"));
+        Assert.DoesNotContain("[error] Error!!!", Logged.Skip(logged));
     }
 
     [Fact]
