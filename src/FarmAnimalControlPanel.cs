@@ -37,6 +37,11 @@ public class FarmAnimalControlPanel : MonoBehaviour {
         EventCenter.AddListener(EGameEvent.Event_FarmNothingSelect, CloseAnimalPanel);
     }
 
+    void OnDestroy()
+    {
+        EventCenter.RemoveListener(EGameEvent.Event_FarmNothingSelect, CloseAnimalPanel);
+    }
+
 	void Start () {
 	
 	}

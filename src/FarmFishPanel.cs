@@ -48,7 +48,7 @@ public class FarmFishPanel : MonoBehaviour
         backButton = transform.FindChild("BackButton").GetComponent<Button>();
         backButton.onClick.AddListener(() =>
         {
-            FarmSceneControl.Instance.EnterARPasture();
+            FarmSceneControl.Instance.EnterNormalScene();
             PoleControl.Instance.HideAllRenderer();
             FarmFishControl.Instance.Hide();
         });

@@ -193,6 +193,12 @@ public class FarmLandTrackableEventHandle : MonoBehaviour, ITrackableEventHandle
 
     }
 
+    void OnDestroy()
+    {
+        if (texCamera != null) Destroy(texCamera.gameObject);
+        Destroy(renderTex);
+    }
+
     private bool CheckInScreen()
     {
         leftTop = transform.TransformPoint(localLeftTop);

@@ -82,7 +82,7 @@ public class FishPondControl : MonoBehaviour {
 
         if (isOnCamera) {
 
-            Ray ray = new Ray(hookObj.transform.position - Vector3.up*0.1f, hookObj.transform.position + Vector3.up*0.2f);
+            Ray ray = new Ray(hookObj.transform.position - Vector3.up*0.1f, Vector3.up*0.2f);
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, 1, LayerMask.GetMask("Water"))) {
                 print("AAA");

@@ -1,8 +1,8 @@
 /*
  * Grows a plant through stages held as child objects named Seed, Small, Big and Bad. Start hides
- * every stage but the seed. Each left click starts a Grow coroutine that waits, swaps the active
- * child and scales the new one along its AnimationCurve, and finally shows the Bad child. Clicks
- * made during a run start extra coroutines that act on the same children.
+ * every stage but the seed. The first left click starts the Grow coroutine that waits, swaps the active
+ * child and scales the new one along its AnimationCurve, and finally shows the Bad child. Later
+ * clicks do nothing.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -48,6 +48,8 @@ public class GrowAnimation : MonoBehaviour
 
     private Transform bad;
 
+    private Coroutine grow;
+
 
     void Start ()
     {
@@ -62,9 +64,9 @@ public class GrowAnimation : MonoBehaviour
 	
 	void Update ()
     {
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(0) && grow == null)
         {
-            StartCoroutine(Grow());
+            grow = StartCoroutine(Grow());
         }
 
         if (Input.GetMouseButtonDown(1))

@@ -212,7 +212,7 @@ public class LandControl : MonoBehaviour
                         curFarmLand.SetChoose();
                         EventCenter.Broadcast<FarmLand>(EGameEvent.Event_FarmGetCurFarmLand, curFarmLand);
                     }
-                    else if (hit.collider != null && hit.collider.transform.parent.tag == "FarmPlant")
+                    else if (hit.collider != null && hit.collider.transform.parent != null && hit.collider.transform.parent.tag == "FarmPlant")
                     {
                         CancelCurFarmLand();
                         curFarmLand = hit.collider.GetComponentInParent<PlantControl>().tFarmLand;

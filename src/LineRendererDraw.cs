@@ -73,7 +73,7 @@ public class LineRendererDraw : MonoBehaviour {
 
         for (int i = 0; i < iterationCount; i++){
             finalRopePos[0] = ropePos[0];
-            for (int j = 0; j < pointCount - 1 - i; j++){
+            for (int j = 0; j < pointCount - 1 + i; j++){
                 finalRopePos[j + 1] = (ropePos[j] + ropePos[j + 1]) / 2;
             }
             finalRopePos[pointCount + i] = ropePos[pointCount + i - 1];

@@ -458,8 +458,8 @@ public class NewFarmSceneControl : MonoBehaviour
         if (pause)
         {
             //切换后台
-            landControl.QuitStore();
-            pastureControl.QuitPasture();
+            if (landControl != null) landControl.QuitStore();
+            if (pastureControl != null) pastureControl.QuitPasture();
         }
         else
         {

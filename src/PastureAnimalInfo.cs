@@ -57,6 +57,7 @@ public class PastureAnimalInfo : MonoBehaviour
     {
         gameObject.SetActive(true);
         targetAnimal = animal;
+        timer = 0;
 
         UpdateContent();
 

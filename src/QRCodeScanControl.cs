@@ -79,9 +79,9 @@ using Vuforia;
                     var result = barcodeReader.Decode(imageBytes, W, H, RGBLuminanceSource.BitmapFormat.RGB24);
                     if (result != null)
                     {
-                        hasResult = true;
                         resultStr = result.Text;
                         start = false;
+                        hasResult = true;
                     }
                     else
                     {

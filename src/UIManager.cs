@@ -200,6 +200,7 @@ public class UIManager : Singleton<UIManager>
             else
             {
                 Debug.LogError("Error!!!");
+                GameObject.Destroy(go);
             }
         });
 
