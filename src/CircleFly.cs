@@ -17,7 +17,7 @@ public class CircleFly : MonoBehaviour
 	
 	void Update ()
     {
-        curAngle += Time.deltaTime * (Mathf.PI * 2) / 5;
+        curAngle += Time.deltaTime * (Mathf.PI * 2) / time;
         transform.position = new Vector3(radius * Mathf.Cos(curAngle), 0, radius * Mathf.Sin(curAngle));
         // The cross product of position and up is tangent to the circle, so the object faces along
         // its path.

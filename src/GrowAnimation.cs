@@ -130,7 +130,7 @@ public class GrowAnimation : MonoBehaviour
         }
 
         //大树停留动画
-        yield return new WaitForSeconds(5f);
+        yield return new WaitForSeconds(bigTime);
 
         big.gameObject.SetActive(false);
         bad.gameObject.SetActive(true);
