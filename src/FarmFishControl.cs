@@ -154,7 +154,7 @@ public class FarmFishControl : MonoBehaviour
         ShowAllFishObjs();
     }
 
-    private void Func()
+    private void SetRopeOnNullIfTracked()
     {
         if (isTracked)
         {

@@ -147,9 +147,9 @@ public static class FarmInfo{
     {
         XElement headElement = xDoc.Element("Element");
 
-        IEnumerable<XElement> animalElements = headElement.Elements("FoodElement");
+        IEnumerable<XElement> foodElements = headElement.Elements("FoodElement");
 
-        foreach(XElement element in animalElements)
+        foreach(XElement element in foodElements)
         {
             int id = int.Parse(element.Attribute("id").Value);
             string itemName = element.Attribute("name").Value.ToLower();
@@ -163,16 +163,16 @@ public static class FarmInfo{
     {
         XElement headElement = xDoc.Element("Element");
 
-        IEnumerable<XElement> animalElements = headElement.Elements("FishElement");
+        IEnumerable<XElement> fishElements = headElement.Elements("FishElement");
 
-        foreach(XElement element in animalElements)
+        foreach(XElement element in fishElements)
         {
             int id = int.Parse(element.Attribute("id").Value);
             string itemName = element.Attribute("name").Value.ToLower();
             float weight = float.Parse(element.Attribute("weightRate").Value);
-            string xuanxiang = element.Attribute("fishName").Value;
-            YuItem foodItem = new YuItem(id, itemName, weight, xuanxiang);
-            fishInfoList.Add(foodItem);
+            string fishName = element.Attribute("fishName").Value;
+            YuItem fishItem = new YuItem(id, itemName, weight, fishName);
+            fishInfoList.Add(fishItem);
         }
     }
 

@@ -73,8 +73,8 @@ public class FarmPanel : UIBasePanel {
 		
 		
 		plantMenu = tTran.FindChild("Panel/PlantMenu");
-		foreach(Transform chile in plantMenu.FindChild("PlantItems")) {
-			chile.gameObject.AddMissingComponent<UGUIOneFingerEventHandler>().onPointer += FarmInputControl.OnPointerDownControl;
+		foreach(Transform child in plantMenu.FindChild("PlantItems")) {
+			child.gameObject.AddMissingComponent<UGUIOneFingerEventHandler>().onPointer += FarmInputControl.OnPointerDownControl;
 		}
 		plantMenu.gameObject.SetActive(false);
 		
@@ -225,8 +225,8 @@ public class FarmPanel : UIBasePanel {
 
 	private void ShowGainFood(PlantControl plantControl, int num) {
 		prefabGainFood.GetComponentInChildren<Image>().sprite = GetFoodSprite(plantControl);
-		Vector3 localPosition = NewFarmSceneControl.Instance.ARCamera.WorldToScreenPoint(plantControl.transform.position);
-		Vector2 anchorPosition = new Vector2(localPosition.x / offset, localPosition.y / offset);
+		Vector3 screenPoint = NewFarmSceneControl.Instance.ARCamera.WorldToScreenPoint(plantControl.transform.position);
+		Vector2 anchorPosition = new Vector2(screenPoint.x / offset, screenPoint.y / offset);
 		GameObject newFood = GameObject.Instantiate(prefabGainFood.gameObject);
 		newFood.transform.SetParent(prefabGainFood.parent, false);
 		newFood.GetComponent<RectTransform>().anchoredPosition = anchorPosition;
@@ -240,15 +240,15 @@ public class FarmPanel : UIBasePanel {
 	}
 	
 	private void ShowShovel(PlantControl plantControl) {
-		Vector3 localPosition = NewFarmSceneControl.Instance.ARCamera.WorldToScreenPoint(plantControl.transform.position);
-		Vector2 anchorPosition = new Vector2(localPosition.x / offset, localPosition.y / offset);
+		Vector3 screenPoint = NewFarmSceneControl.Instance.ARCamera.WorldToScreenPoint(plantControl.transform.position);
+		Vector2 anchorPosition = new Vector2(screenPoint.x / offset, screenPoint.y / offset);
 		GameObject shovel = GameObject.Instantiate(prefabShovel.gameObject);
 		shovel.transform.SetParent(prefabShovel.parent, false);
 		shovel.AddComponent<ShovelAnim>();
 		shovel.GetComponent<RectTransform>().anchoredPosition = anchorPosition;
 	}
 	
-	public Sprite GetFoodSprite(PlantControl plantItem) {
-		return foodMenuControl.GetSprite(plantItem.plantItem.itemName);
+	public Sprite GetFoodSprite(PlantControl plantControl) {
+		return foodMenuControl.GetSprite(plantControl.plantItem.itemName);
 	}
 }

@@ -122,20 +122,20 @@ public class FarmSceneControl : MonoBehaviour {
         List<string> nameList = FarmInfo.GetAllItemNames();
         allItemNames = nameList.ToArray();
 
-         List<string> nameList2 = new List<string>();
-        nameList2.Add("farm");
-        nameList2.Add("box");
-        nameList2.Add("farmcommon");
-        nameList2.Add("pasture");
-        nameList2.Add("lihe");
+         List<string> preLoadNameList = new List<string>();
+        preLoadNameList.Add("farm");
+        preLoadNameList.Add("box");
+        preLoadNameList.Add("farmcommon");
+        preLoadNameList.Add("pasture");
+        preLoadNameList.Add("lihe");
 
-        nameList2.Add("cloudseffect");
-        nameList2.Add("fishobj");
+        preLoadNameList.Add("cloudseffect");
+        preLoadNameList.Add("fishobj");
 
-        nameList2.Add("bgmusic");
-        nameList2.Add("audio");
+        preLoadNameList.Add("bgmusic");
+        preLoadNameList.Add("audio");
 
-         preLoadNames = nameList2.ToArray();
+         preLoadNames = preLoadNameList.ToArray();
 
          EngineDriver.Instance.StartCoroutine(PreLoadNeedAsset());
     }

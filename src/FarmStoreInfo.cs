@@ -143,20 +143,18 @@ public static class FarmStoreInfo
 
         string[] datas = val.Split('_');
         string plantName = datas[0];
-        string dateTime = datas[1];
+        string plantTime = datas[1];
         PlantItem plant = FarmInfo.GetPlantByName(plantName);
-        if (dateTime == "1")
+        if (plantTime == "1")
         {
             //是坏的
-            GrowInfo playerPref1 = new GrowInfo(plant, dateTime, 0);
-            return playerPref1;
+            return new GrowInfo(plant, plantTime, 0);
         }
 
-        string[] times = dateTime.Split('.');
-        DateTime dateTime1 = new DateTime(int.Parse(times[0]), int.Parse(times[1]), int.Parse(times[2]), int.Parse(times[3]), int.Parse(times[4]), int.Parse(times[5]));
-        int second = DateDiffSeconds(dateTime1);
-        GrowInfo playerPref = new GrowInfo(plant, dateTime, second);
-        return playerPref;
+        string[] times = plantTime.Split('.');
+        DateTime plantDate = new DateTime(int.Parse(times[0]), int.Parse(times[1]), int.Parse(times[2]), int.Parse(times[3]), int.Parse(times[4]), int.Parse(times[5]));
+        int second = DateDiffSeconds(plantDate);
+        return new GrowInfo(plant, plantTime, second);
 
         
     }

@@ -14,9 +14,9 @@ public class FishAchieveControl : MonoBehaviour {
 	}
 
 	public void UpdateContent() {
-		string array = FarmStoreInfo.GetFishStoreInfo();
+		string fishInfo = FarmStoreInfo.GetFishStoreInfo();
 		for (int i = 0; i < 10; i++) {
-			if(array[i * 2] == '1') {
+			if(fishInfo[i * 2] == '1') {
 				fishImages[i].color = Color.white;
 			}
 			else {

@@ -77,26 +77,26 @@ public class FishItem : MonoBehaviour {
                     Debug.DrawLine(p, p + spinLength * (transform.forward - transform.right), Color.green);
                     Debug.DrawLine(p, p + spinLength * (transform.forward + transform.right), Color.green);
 
-                    RaycastHit hit3;
-                    if (Physics.Raycast(p, transform.forward, out hit3, spinLength, 1 << 9)){
-                            float distance = spinLength - (p - hit3.point).magnitude;
-                            force += distance * hit3.normal;
+                    RaycastHit hitForward;
+                    if (Physics.Raycast(p, transform.forward, out hitForward, spinLength, 1 << 9)){
+                            float distance = spinLength - (p - hitForward.point).magnitude;
+                            force += distance * hitForward.normal;
                     }
 
-                    RaycastHit hit4;
-                    if (Physics.Raycast(p, transform.forward - transform.right, out hit4, spinLength, 1 << 9)){
-                            float distance = spinLength - (p - hit4.point).magnitude;
-                            force += distance * hit4.normal;
+                    RaycastHit hitForwardLeft;
+                    if (Physics.Raycast(p, transform.forward - transform.right, out hitForwardLeft, spinLength, 1 << 9)){
+                            float distance = spinLength - (p - hitForwardLeft.point).magnitude;
+                            force += distance * hitForwardLeft.normal;
                     }
 
-                    RaycastHit hit5;
-                    if (Physics.Raycast(p, transform.forward + transform.right, out hit5, spinLength, 1 << 9)){
-                            float distance = spinLength - (p - hit5.point).magnitude;
-                            force += distance * hit5.normal;
+                    RaycastHit hitForwardRight;
+                    if (Physics.Raycast(p, transform.forward + transform.right, out hitForwardRight, spinLength, 1 << 9)){
+                            float distance = spinLength - (p - hitForwardRight.point).magnitude;
+                            force += distance * hitForwardRight.normal;
                     }
 
-                    Vector3 escapeForce = force * 5;
-                    velocity += escapeForce * Time.deltaTime;
+                    Vector3 avoidForce = force * 5;
+                    velocity += avoidForce * Time.deltaTime;
                     transform.position += velocity * Time.deltaTime;
                 }
                 else{

@@ -48,8 +48,8 @@ public class PasturePanel : UIBasePanel {
 		});
 		
 		animalMenu = tTran.FindChild("Panel/AnimalMenu");
-		foreach(Transform chile in animalMenu.FindChild("AnimalItems")) {
-			chile.gameObject.AddMissingComponent<UGUIOneFingerEventHandler>().onPointer += FarmInputControl.OnPointerDownControl;
+		foreach(Transform child in animalMenu.FindChild("AnimalItems")) {
+			child.gameObject.AddMissingComponent<UGUIOneFingerEventHandler>().onPointer += FarmInputControl.OnPointerDownControl;
 		}
 		animalMenu.gameObject.SetActive(false);
 

@@ -23,13 +23,13 @@ public class PlantInfoTest : MonoBehaviour
 	void Update ()
     {
         //获取宽高比
-        float curWidth = scaler.referenceResolution.x;
-        float curHigth = scaler.referenceResolution.y;
+        float refWidth = scaler.referenceResolution.x;
+        float refHeight = scaler.referenceResolution.y;
 
         // Blends the width and height scales by matchWidthOrHeight. With a 1920x1080 reference on
         // a 960x540 screen and a match of 0.5, the ratio is 0.5.
-        float ratio = Screen.width / curWidth * (1 - scaler.matchWidthOrHeight)
-                            + Screen.height / curHigth * scaler.matchWidthOrHeight;
+        float ratio = Screen.width / refWidth * (1 - scaler.matchWidthOrHeight)
+                            + Screen.height / refHeight * scaler.matchWidthOrHeight;
 
         //获取树的世界坐标
         Vector3 point = Camera.main.WorldToScreenPoint(plant.transform.position);

@@ -3,29 +3,29 @@ using System.Collections;
 
 public class ShovelAnim : MonoBehaviour
 {
-    private Transform hand1;
-    private Transform hand2;
+    private Transform shovel1;
+    private Transform shovel2;
     // Use this for initialization
     void Awake()
     {
-        hand1 = transform.FindChild("Shovel1");
-        hand2 = transform.FindChild("Shovel2");
-        hand2.gameObject.SetActive(false);
+        shovel1 = transform.FindChild("Shovel1");
+        shovel2 = transform.FindChild("Shovel2");
+        shovel2.gameObject.SetActive(false);
     }
     void Start()
     {
-        StartCoroutine(ShowHand());
+        StartCoroutine(ShowShovel());
     }
 
     void OnDisable()
     {
         Destroy(gameObject);
     }
-    IEnumerator ShowHand()
+    IEnumerator ShowShovel()
     {
         yield return new WaitForSeconds(0.2f);
-        hand1.gameObject.SetActive(false);
-        hand2.gameObject.SetActive(true);
+        shovel1.gameObject.SetActive(false);
+        shovel2.gameObject.SetActive(true);
         yield return new WaitForSeconds(0.2f);
         Destroy(gameObject);
     }
