@@ -29,7 +29,7 @@ public class FarmARPanel : MonoBehaviour
 
         plantInfo = transform.FindChild("Background/PlantInfo") as RectTransform;
         plantInfo.gameObject.AddMissingComponent<FarmPlantInfo>();
-        animalInfo = transform.FindChild("Background/AnimalInfo".Trim()) as RectTransform;
+        animalInfo = transform.FindChild("Background/AnimalInfo") as RectTransform;
         animalInfo.gameObject.AddMissingComponent<PastureAnimalInfo>();
 
         plantMenu.gameObject.SetActive(false);

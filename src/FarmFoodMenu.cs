@@ -15,9 +15,7 @@ public class FarmFoodMenu : MonoBehaviour {
 	    Transform tran = transform.FindChild("FoodItems");
         foreach (Transform child in tran)
 	    {
-	        var k = child.name;
-	        Text v = child.FindChild("Num").GetComponent<Text>();
-	        foodNumDic.Add(k,v);
+	        foodNumDic.Add(child.name, child.FindChild("Num").GetComponent<Text>());
 	        foodSprites[i++] = child.GetComponent<Image>().sprite;
 	    }
 

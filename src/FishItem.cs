@@ -106,7 +106,6 @@ public class FishItem : MonoBehaviour {
             }
 
             if (curFishState == FishState.eEscape){
-                Vector3 escapeForce = this.escapeForce;
                 velocity += escapeForce * Time.deltaTime;
                 transform.position += velocity * Time.deltaTime;
 
@@ -181,7 +180,7 @@ public class FishItem : MonoBehaviour {
 
     void SetIdleState(){
         idleTime = 0;
-        fishIdleState = Random.value >= 0.3f ? true : false;
+        fishIdleState = Random.value >= 0.3f;
         if (fishIdleState){
             velocity = GetRandomVelocity();
             fishAnim.SetSwingSpeed(2);

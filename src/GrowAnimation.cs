@@ -110,7 +110,7 @@ public class GrowAnimation : MonoBehaviour
             timer += Time.deltaTime;
             // Grows from full size by half the curve value, so a curve that ends at 1 gives a
             // scale of 1.5.
-            small.localScale = Vector3.one + Vector3.one * 0.5f * growAnimationSmall.Evaluate(timer) / animationTimeSmall;;
+            small.localScale = Vector3.one + Vector3.one * 0.5f * growAnimationSmall.Evaluate(timer) / animationTimeSmall;
             yield return null;
         }
 
@@ -125,7 +125,7 @@ public class GrowAnimation : MonoBehaviour
             timer += Time.deltaTime;
             // Big starts at 0.5 and adds half the curve value, so a curve that ends at 1 gives a
             // scale of 1.
-            big.localScale = new Vector3(0.5f, 0.5f, 0.5f)+ Vector3.one * 0.5f * growAnimationBig.Evaluate(timer) / animationTimeBig; ;
+            big.localScale = new Vector3(0.5f, 0.5f, 0.5f)+ Vector3.one * 0.5f * growAnimationBig.Evaluate(timer) / animationTimeBig;
             yield return null;
         }
 

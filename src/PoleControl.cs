@@ -201,8 +201,7 @@ public class PoleControl : MonoBehaviour {
 
     public void ShowFish() {
         FarmFishControl.Instance.StartCoroutine(ShowFishToCamera());
-        AudioClip audio_1 = Singleton<ResourceManager>.Instance.LoadAudioClipSync("audio", "putong");
-        AudioManager.Instance.PlayEffect(audio_1);
+        AudioManager.Instance.PlayEffect(Singleton<ResourceManager>.Instance.LoadAudioClipSync("audio", "putong"));
     }
 
     public void HideAllRenderer(){

@@ -221,8 +221,6 @@ public class UIManager : Singleton<UIManager>
         uiObj.name = typeof(ScanPanel).ToString();
         uiObj.transform.SetParent(root);
 
-        var p = uiObj.GetComponent<ScanPanel>();
-
         if (OnOpen != null)
         {
             OnOpen(ui);

@@ -162,10 +162,7 @@ public class WaveTexture : MonoBehaviour
                 float heightU = (waveB[x - 1, y] - waveB[x + 1, y]) / 2;
                 float heightV = (waveB[x, y - 1] - waveB[x, y + 1]) / 2;
 
-                float u = heightU;
-                float v = heightV;
-
-                tex_uv.SetPixel(x, y, new Color(u, v, 0));
+                tex_uv.SetPixel(x, y, new Color(heightU, heightV, 0));
 
                 waveB[x, y] -= waveB[x, y] * 0.025f;
             }
@@ -204,10 +201,7 @@ public class WaveTexture : MonoBehaviour
                     float heightU = (waveB[x - 1, y] - waveB[x + 1, y]) / 2;
                     float heightV = (waveB[x, y - 1] - waveB[x, y + 1]) / 2;
 
-                    float u = heightU;
-                    float v = heightV;
-
-                    tex_uv.SetPixel(x, y, new Color(u, v, 0));
+                    tex_uv.SetPixel(x, y, new Color(heightU, heightV, 0));
 
                     waveB[x, y] -= waveB[x, y] * 0.01f;
                 }
