@@ -87,7 +87,7 @@ public class WaveTexture : MonoBehaviour
 
         RaycastHit rayhit;
 
-        if (Physics.Raycast(ray, out rayhit, 5f, 16))
+        if (Physics.Raycast(ray, out rayhit, rayLength, 16))
         {
             //射线打在水上，产生水波
             AddWave(rayhit.point);
