@@ -6,10 +6,6 @@ public class StartUp : MonoBehaviour
     public Transform splashPanel;
     public GameObject engineDriver;
 
-    public StartUp()
-    {
-    }
-
 
     void Awake()
     {

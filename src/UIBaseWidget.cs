@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class UIBaseWidget : MonoBehaviour
 {
-    public UIBaseWidget()
-    {
-    }
-
     // Use this for initialization
     void Start()
     {
